@@ -1,0 +1,4 @@
+/// <summary>
+/// Gets a single time value in seconds.
+/// </summary>
+public delegate void DelTiming(float second);

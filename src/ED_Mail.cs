@@ -1,0 +1,8 @@
+/// <summary>
+/// Implicit values 0 and 1.
+/// </summary>
+public enum ED_Mail
+{
+	GlobalMail,
+	LastUpdateTime
+}

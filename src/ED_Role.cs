@@ -1,0 +1,7 @@
+public enum ED_Role
+{
+	/// <summary>
+	/// Single key with value 0.
+	/// </summary>
+	Roles
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Single key with value 0.
+/// </summary>
+public enum ED_ShopData
+{
+	details
+}

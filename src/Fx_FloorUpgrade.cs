@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class Fx_FloorUpgrade : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+
+    /// <summary>
+    /// On disable, the effect hands itself back to FloorViewCtrl for reuse.
+    /// </summary>
+    void OnDisable()
+    {
+        FloorViewCtrl.AddUpgradeFxToGc(this);
+    }
+
+    #region ZenveRix
+
+    public void KMDebug()
+    {
+        Debug.Log(" ---------KMDebug----------",this.gameObject);
+    }
+
+    public void KMEditor()
+    {
+        Debug.Log(" ---------KMEditor----------",this.gameObject);
+    }
+
+    #endregion
+}

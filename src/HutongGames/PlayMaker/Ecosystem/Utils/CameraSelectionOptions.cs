@@ -1,0 +1,12 @@
+namespace HutongGames.PlayMaker.Ecosystem.Utils
+{
+	/// <summary>
+	/// Implicit values 0 to 2.
+	/// </summary>
+	public enum CameraSelectionOptions
+	{
+		MainCamera,
+		Owner,
+		SpecifyGameObject
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Gives StaticJson a concrete type; its allID supplies every achievement template id.
+/// </summary>
+public class StaticAchievement : StaticJson<StaticAchievement>
+{
+}

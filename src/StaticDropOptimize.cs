@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ZenveRix;
+
+public class StaticDropOptimize : StaticJson<StaticDropOptimize>
+{
+}

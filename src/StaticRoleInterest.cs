@@ -1,0 +1,8 @@
+using UnityEngine;
+using ZenveRix;
+
+public class StaticRoleInterest : StaticJson<StaticRoleInterest> 
+{
+
+
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Teammate table; rows are read through ModelRoleJoin.
+/// </summary>
+public class StaticRoleJoin : StaticJson<StaticRoleJoin>
+{
+    public StaticRoleJoin() { }
+}

@@ -1,0 +1,12 @@
+namespace uTools
+{
+	/// <summary>
+	/// Reverse is -1, Toggle 0 and Forward 1, so a sign can serve as the direction.
+	/// </summary>
+	public enum Direction
+	{
+		Reverse = -1,
+		Toggle,
+		Forward
+	}
+}
