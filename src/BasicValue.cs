@@ -102,6 +102,10 @@ public class BasicValue
 		{
 			largeValue = d;
 		}
+		public static implicit operator BasicValue(double d)
+		{
+			return new BasicValue(d);
+		}
 		/// <summary>
 		/// Parses "12.5K" style text: tries a two-letter suffix first, then a one-letter one, else
 		/// parses the whole string as a plain number. "1.5M" gives 1.5 * 1000^2 = 1500000.

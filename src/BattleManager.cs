@@ -61,6 +61,7 @@ public class BattleManager : Singleton<BattleManager>
                 }
                 atksByTap.Clear();
             }
+            Hero.Notify(Hero.PropType.TapEPS, finalAtk.ToString());
         }
     }
 

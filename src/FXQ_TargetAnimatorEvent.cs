@@ -1,5 +1,4 @@
 using UnityEngine;
-using DarkTonic.MasterAudio;
 /// <summary>
 /// Holds references only, pairing an animator with its particle effect.
 /// </summary>

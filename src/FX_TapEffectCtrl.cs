@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
-using UnityEngine.SocialPlatforms;
 
 public class FX_TapEffectCtrl : MonoBehaviour
 {

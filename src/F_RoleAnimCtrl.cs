@@ -68,7 +68,7 @@ public class F_RoleAnimCtrl : MonoBehaviour
         // Per-frame state events run only in the normal phases, so boss and dancer moods stay
         // fixed.
         if(curFlowType == BattleFlowType.NormalRepeatStage
-            || curFlowType == BattleFlowType.NormalOneTime)
+            || curFlowType == BattleFlowType.NormalStage)
         {
             for(int i = 0; i < listAnims.Count; i++)
             {

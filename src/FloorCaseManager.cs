@@ -300,7 +300,7 @@ public class FloorCaseManager : Singleton<FloorCaseManager>
         int index = UnityEngine.Random.Range(1, 5);
         m.SetCase(index);
         listCaseFloor.Add(m);
-        Debug.Log("添加了危机 ： " + m.modelRes.name);
+        Debug.Log("添加了危机 ： " + m.modelRes.Name);
         if (eventOnCreateCase != null)
         {
             eventOnCreateCase(m);

@@ -1,4 +1,3 @@
-using LLSettingModule;
 using UnityEngine;
 
 public class GameSystemActiveObj : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FluffyUnderware.Curvy.ThirdParty.MiniJSON;
 
 public class ModelActivityWish : ModelBase<StaticActivityWish>
 {

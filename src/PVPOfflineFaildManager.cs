@@ -57,8 +57,8 @@ public class PVPOfflineFaildManager:Singleton<PVPOfflineFaildManager> {
     public void OnApplicationPause(bool pause)
     {
 		if (isInitSelf) {
-			// During the dancer flow a pause only pauses the rhythm; no loss is recorded.
-			if (BattleFlow.IsDancerFlow ()) {
+			// During the training and handbook dances a pause only pauses the rhythm; no loss is recorded.
+			if (BattleFlow.IsDancerFlow () && !BattleFlow.IsFlow(BattleFlowType.DancerBattle)) {
 				if (pause) {
 					RhythmManager.instance.Pause ();
 				} else {

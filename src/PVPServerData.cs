@@ -174,7 +174,7 @@ public class PVPServerData : ZenveRix.LocalString<PVPServerData, ED_ServerData>
     /// Fills an opponent locally from lists, for example a bot. A list shorter than four leaves the
     /// remaining slots at ID 0 and level 0. Score is fixed at 250 and Stage at 20.
     /// </summary>
-    public void SetPvp(List<int> ids, List<int> levels, int playerLevel,string pName,int actionPos1,int actionPos2)
+    public void SetPvp(List<int> ids, List<int> levels, int playerLevel,string pName,int actionPos1,int actionPos2 = 0)
     {
         for (int i = 0; i < 4; i++)
         {

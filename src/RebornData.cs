@@ -321,7 +321,7 @@ public class RebornData : LocalInt<RebornData, ED_RebornData>
     }
     void OnLevelNum(E_LevelData e, int curlevelNum)
     {
-        if(e== E_LevelData.LevelNum)
+        if(e== E_LevelData.CurLevel)
         {
             int preStep = GetLevelStep(preLevelNum);
             int curStep = GetLevelStep(curlevelNum);

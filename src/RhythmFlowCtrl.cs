@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using SonicBloom.Koreo;
 using System.Linq;
-using KMDebug;
 /// <summary>
 /// Picks the song for each battle mode, keeps the sections that are active, and turns the
 /// RhythmManager beat callbacks into the static prompt events.

@@ -6,7 +6,6 @@ using UnityEngine;
 using SonicBloom.Koreo;
 using System.Linq;
 using SonicBloom.Koreo.Players;
-using KMDebug;
 
 /// <summary>
 /// Plays the current Koreography and corrects the event delay against the Android low-latency

@@ -1,5 +1,3 @@
-using DG.Tweening;
-using Sirenix.OdinInspector;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

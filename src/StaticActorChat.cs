@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenveRix;
-using LL_Attribute;
 
 public class StaticActorChat : StaticJson<StaticActorChat>
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Vexe.MiniJSON;
-using LeanCloud.Core;
 
 /// <summary>
 /// 节奏大师音乐的模版配置信息

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Vexe.MiniJSON;
 
 /// <summary>
 /// 不同country 因为音乐类型不一样 所以打击延迟需要做不同的处理

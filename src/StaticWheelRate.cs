@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using SimpleJson;
 using ZenveRix;
 /// <summary>
 /// Wheel boost table; each row's chance is its rare weight divided by the sum of all weights.

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
-using Sirenix.OdinInspector;
 using UnityEngine.Events;
 
 /// <summary>

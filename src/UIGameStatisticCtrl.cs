@@ -1,4 +1,3 @@
-using LLSettingModule;
 using SonicBloom.Koreo.Players;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using LLSettingModule;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -207,7 +207,7 @@ public class UIHandBookGroup : MonoBehaviour
         // Throws if the music has no matching achievement, since GetMusic then returns null.
         var achDance = mGroup.GetMusic(m);
         string str = achDance.isUnlock ? "已解锁" : "未解锁";
-        str += ",音乐：" + m.name;
+        str += ",音乐：" + m.Info;
         ToastManager.Show(str);
 
 

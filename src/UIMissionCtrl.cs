@@ -1,5 +1,4 @@
 using ZenveRix;
-using LeanCloud.Core.Internal;
 using System.Collections.Generic;
 using UnityEngine;
 using System;

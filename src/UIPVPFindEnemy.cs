@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using ZenveRix;
-using VoloModel;
 using UnityEngine.SceneManagement;
 
 /// <summary>

@@ -4,9 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Purchasing;
 using ZenveRix;
-using PlayerDB;
 using System;
-using Stores;
 
 /// <summary>
 /// UIPvpActionSlot.cs

@@ -1,4 +1,3 @@
-using StoreData;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using LeanCloud;
+using ZenveRix;
 
 /// <summary>
 /// Tool that creates a reward mail on LeanCloud, then can switch it global on or off. Only the last

@@ -73,7 +73,7 @@ public class UIVersusSkillItem : MonoBehaviour {
             imgIcon.sprite = model.modelSkill.sprIcon;
 
         if (txtName)
-            txtName.text = model.name;
+            txtName.text = model.Name;
     }
 
     public void SetUpgradeTextActive(bool isAct) {

@@ -5,7 +5,6 @@ using UnityEngine;
 /// Basically, this allows you to create a UI area within any polygon, for use
 /// by the UICamera -- a rotated rectangle or a slanted trapezoid, for example.
 /// </summary>
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Fits this camera's viewport to the screen area between two markers seen by the source camera.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using ZenveRix;
 
 
@@ -87,7 +86,7 @@ public class UIWheelPanel : MonoBehaviour
 	public void BtnGet ()
 	{
 		if (isBtnEnable) {
-			ZenveRix.BtnSound.PlayBtnClick ();
+			BtnSound.PlayBtnClick ();
 
 			// During the wheel guide step the claim runs without an ad.
 			if (ZenveRix.LocalInt<GuideData,ED_Guide>.instance.GetCurBaseStage()==ED_Guide.Wheel) {

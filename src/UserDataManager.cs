@@ -59,7 +59,7 @@ public class UserDataManager : MonoBehaviour
         if (AV_Manager.IsOnlineTime && ZenveRix.LocalInt<GuideData, ED_Guide>.instance.IsFinishAll() && UserLoginManager.UserID != string.Empty)
         {
             Debug.Log("User----  每日上传存档");
-            if (TimeManager.GetDateTime(LastUploadTime).Date != TimeManager.nowTime)
+            if (TimeManager.GetDateTime(LastUploadTime).Date != TimeManager.nowTime.Date)
             {
                 StartCoroutine(UploadData(null, null));
             }

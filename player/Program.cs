@@ -1,0 +1,94 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// Plays the Unity player's part: loads the first scene, runs frames, and takes typed commands
+/// (run N, wait S, press Type.Method [arg], tap, show, quit) in place of the player's fingers and eyes.
+/// </summary>
+public static class Program
+{
+	public static void Main()
+	{
+		GameScenes.Register();
+		SceneManager.LoadScene("Loading");
+		EngineHost.Frame();
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#"))
+			{
+				continue;
+			}
+			Console.WriteLine("> " + line.Trim());
+			switch (words[0])
+			{
+				case "run": EngineHost.RunFrames(int.Parse(words[1])); break;
+				case "wait": EngineHost.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+				case "tap": EngineHost.Tap(); EngineHost.Frame(); break;
+				case "press": Press(words[1], words.Length > 2 ? words[2] : null); EngineHost.Frame(); break;
+				case "show": Show(); break;
+				case "quit": EngineHost.Quit(); return;
+				default: Console.WriteLine("unknown command: " + words[0]); break;
+			}
+		}
+		EngineHost.Quit();
+	}
+
+	/// <summary>Calls a method on the live component of that type, as a button or event trigger would.</summary>
+	static void Press(string target, string arg)
+	{
+		int dot = target.LastIndexOf('.');
+		string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
+		Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null);
+		Component c = type == null ? null : EngineHost.FindObjects(type).Cast<Component>()
+			.OrderByDescending(o => o.gameObject.activeInHierarchy).FirstOrDefault();
+		MethodInfo m = c == null ? null : type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+		if (m == null)
+		{
+			Console.WriteLine("nothing to press: " + target);
+			return;
+		}
+		object[] args = arg == null ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+		try
+		{
+			m.Invoke(m.IsStatic ? null : c, args);
+		}
+		catch (TargetInvocationException e)
+		{
+			Debug.LogError(e.InnerException);
+		}
+	}
+
+	static object Convert(string arg, Type t)
+	{
+		if (t.IsEnum)
+		{
+			return Enum.Parse(t, arg);
+		}
+		return System.Convert.ChangeType(arg, t, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>Prints what the screen shows: every active text with its object path.</summary>
+	static void Show()
+	{
+		foreach (Text t in EngineHost.FindObjects(typeof(Text)).Cast<Text>())
+		{
+			if (t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text))
+			{
+				Console.WriteLine(Path(t.transform) + ": " + t.text);
+			}
+		}
+	}
+
+	static string Path(Transform t)
+	{
+		return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+	}
+}

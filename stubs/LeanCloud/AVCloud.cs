@@ -1,0 +1,16 @@
+// Stand-in for LeanCloud's cloud functions: the server time is the machine's time.
+using System;
+using System.Threading.Tasks;
+using UnityEngine;
+
+namespace LeanCloud
+{
+	public static class AVCloud
+	{
+		public static Task<DateTime> GetServerDateTimeAsync()
+		{
+			Debug.Log("LeanCloud stand-in: server time asked");
+			return Task.FromResult(DateTime.Now);
+		}
+	}
+}
