@@ -68,11 +68,13 @@ public class AdsDataManager : Singleton<AdsDataManager>
 	}
 
 	/// <summary>
-	/// A new day: OneWay may be used again.
+	/// A new day: OneWay may be used again. The time of the reset is kept under TimeManager.TimeKey,
+	/// which TimeManager compares with the next server time.
 	/// </summary>
 	public static void ResetOneWayCount()
 	{
 		PlayerPrefs.SetInt(OneWayCountKey, 0);
+		PlayerPrefs.SetString(TimeManager.TimeKey, TimeManager.nowTime.Ticks.ToString());
 	}
 
 	void Show(string id, Ad_Base_Interface oneWay, Ad_Base_Interface up, Action callBack)

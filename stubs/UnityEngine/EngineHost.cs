@@ -55,6 +55,7 @@ namespace UnityEngine
 					c.started = true;
 					Call(c, "Start");
 				}
+			if (Input.tapNow) EventSystems.EventTrigger.Tap();
 			foreach (Component c in live) if (c.started && Runs(c)) Call(c, "Update");
 			foreach (InvokeCall i in invokes.ToArray())
 			{

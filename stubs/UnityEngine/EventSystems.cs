@@ -22,6 +22,29 @@ namespace UnityEngine.EventSystems
 		void OnPointerDown(PointerEventData eventData);
 	}
 
+	public enum EventTriggerType { PointerDown, PointerUp, PointerClick }
+
+	/// <summary>Scene-wired pointer callbacks; a tap on the screen raises down, up and click on every active trigger.</summary>
+	public class EventTrigger : MonoBehaviour
+	{
+		public class TriggerEvent : UnityEngine.Events.UnityEvent<BaseEventData> { }
+		public class Entry
+		{
+			public EventTriggerType eventID;
+			public TriggerEvent callback = new TriggerEvent();
+		}
+		public System.Collections.Generic.List<Entry> triggers = new System.Collections.Generic.List<Entry>();
+
+		internal static void Tap()
+		{
+			foreach (EventTriggerType type in new[] { EventTriggerType.PointerDown, EventTriggerType.PointerUp, EventTriggerType.PointerClick })
+				foreach (EventTrigger t in EngineHost.FindObjects(typeof(EventTrigger)))
+					if (t.isActiveAndEnabled)
+						foreach (Entry e in t.triggers)
+							if (e.eventID == type) e.callback.Invoke(new PointerEventData(EventSystem.current) { pointerEnter = t.gameObject });
+		}
+	}
+
 	public class EventSystem : MonoBehaviour
 	{
 		static EventSystem s_Current;

@@ -10,7 +10,7 @@ namespace UnityEngine
 	{
 		static bool IsEngine(Type t) => (t.Namespace ?? "").StartsWith("UnityEngine");
 
-		/// <summary>Null arrays/lists become empty; null engine-object fields get a blank object (depth: 1..3).</summary>
+		/// <summary>Null arrays/lists become empty; null engine-object fields get a blank object (depth: 1..5).</summary>
 		internal static void Fill(Component c, int depth)
 		{
 			if (IsEngine(c.GetType())) return;
@@ -47,7 +47,7 @@ namespace UnityEngine
 			bool engine = IsEngine(ft);
 			if (!engine) child.SetActive(false);
 			Component pc = child.AddComponent(ft);
-			if (!engine && depth < 3) Fill(pc, depth + 1);
+			if (!engine && depth < 5) Fill(pc, depth + 1);
 			return pc;
 		}
 	}
