@@ -32,7 +32,7 @@ public static class Program
 				case "wait": EngineHost.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
 				case "tap": EngineHost.Tap(); EngineHost.Frame(); break;
 				case "press": Press(words[1], words.Length > 2 ? words[2] : null); EngineHost.Frame(); break;
-				case "show": Show(); break;
+				case "show": Console.Write(Show()); break;
 				case "quit": EngineHost.Quit(); return;
 				default: Console.WriteLine("unknown command: " + words[0]); break;
 			}
@@ -41,7 +41,7 @@ public static class Program
 	}
 
 	/// <summary>Calls a method on the live component of that type, as a button or event trigger would.</summary>
-	static void Press(string target, string arg)
+	public static void Press(string target, string arg = null)
 	{
 		int dot = target.LastIndexOf('.');
 		string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
@@ -75,16 +75,18 @@ public static class Program
 		return System.Convert.ChangeType(arg, t, CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>Prints what the screen shows: every active text with its object path.</summary>
-	static void Show()
+	/// <summary>What the screen shows: every active text with its object path, a line each.</summary>
+	public static string Show()
 	{
+		System.Text.StringBuilder sb = new System.Text.StringBuilder();
 		foreach (Text t in EngineHost.FindObjects(typeof(Text)).Cast<Text>())
 		{
 			if (t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text))
 			{
-				Console.WriteLine(Path(t.transform) + ": " + t.text);
+				sb.AppendLine(Path(t.transform) + ": " + t.text);
 			}
 		}
+		return sb.ToString();
 	}
 
 	static string Path(Transform t)

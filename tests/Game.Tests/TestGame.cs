@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using ZenveRix;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the game for a test as the start does: the scenes it registers, a save folder of the test
+/// run's own, frames of simulated time, and the start's own press and show.
+/// </summary>
+public static class TestGame
+{
+	static readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+
+	static TestGame()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+		GameScenes.Register();
+	}
+
+	/// <summary>A first start: no save, nothing on the server.</summary>
+	public static void NewSave()
+	{
+		EngineHost.Reset();
+		if (Directory.Exists(dataPath))
+		{
+			Directory.Delete(dataPath, true);
+		}
+		PlayerPrefs.DeleteAll();
+		LocalTools.ClearAllData();
+		LeanCloud.AVObject.ClearAll();
+	}
+
+	/// <summary>Loads a scene the start registers and runs some frames.</summary>
+	public static void Load(string scene, int frames = 10)
+	{
+		SceneManager.LoadScene(scene);
+		EngineHost.RunFrames(frames);
+	}
+
+	/// <summary>A new save, then the Game scene.</summary>
+	public static void StartGame()
+	{
+		NewSave();
+		Load("Game");
+	}
+
+	/// <summary>
+	/// A save past the tutorial (every system open) with the first building unlocked, paid with
+	/// the given gold, then the Game scene.
+	/// </summary>
+	public static void StartPlayedGame(double gold = 1e6)
+	{
+		StartGame();
+		GuideManager.instance.OpenAllGameSystem();
+		HeroData.instance.AddBasicValue(E_HeroAttribute.Gold, new BasicValue(gold));
+		FloorManager.instance.UnlockBuild(0);
+		EngineHost.RunFrames(5);
+	}
+
+	public static void Press(string target, string arg = null)
+	{
+		Program.Press(target, arg);
+		EngineHost.Frame();
+	}
+
+	public static string Show()
+	{
+		return Program.Show();
+	}
+
+	public static T Find<T>() where T : Component
+	{
+		return (T)EngineHost.FindObjects(typeof(T)).Find(c => c.gameObject.activeInHierarchy) ?? (T)EngineHost.FindObjects(typeof(T)).Find(c => true);
+	}
+}
