@@ -45,7 +45,8 @@ public static class KMTools
 	}
 
 	/// <summary>
-	/// Index picked at random with the given weights.
+	/// Index picked at random with the given chances in percent; the share left up to 100 is one
+	/// more index (odds.Length). Chances summing past 100 are weights over their sum.
 	/// </summary>
 	public static int Odds(params float[] odds)
 	{
@@ -54,7 +55,7 @@ public static class KMTools
 		{
 			sum += odds[i];
 		}
-		float r = UnityEngine.Random.Range(0f, sum);
+		float r = UnityEngine.Random.Range(0f, Math.Max(100f, sum));
 		for (int i = 0; i < odds.Length; i++)
 		{
 			r -= odds[i];
@@ -63,7 +64,7 @@ public static class KMTools
 				return i;
 			}
 		}
-		return odds.Length - 1;
+		return sum >= 100f ? odds.Length - 1 : odds.Length;
 	}
 
 	public static int Odds(List<float> odds)
