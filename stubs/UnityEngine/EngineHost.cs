@@ -88,6 +88,14 @@ namespace UnityEngine
 			foreach (Component c in Live()) if (c.awoken && !c.destroyed && c.go.activeInHierarchy) Call(c, "OnApplicationPause", paused);
 		}
 
+		/// <summary>The app in the background for s seconds: paused, real time passing with no frame, then resumed.</summary>
+		public static void Background(float s)
+		{
+			Pause(true);
+			Time.backgroundD += s;
+			Pause(false);
+		}
+
 		/// <summary>OnApplicationQuit to every active component, then PlayerPrefs.Save().</summary>
 		public static void Quit()
 		{
@@ -117,14 +125,16 @@ namespace UnityEngine
 		public static List<Component> FindObjects(Type t)
 		{
 			var list = new List<Component>();
-			foreach (Component c in Live()) if (!c.destroyed && t.IsInstanceOfType(c)) list.Add(c);
+			foreach (GameObject go in objects)
+				if (!go.destroyed)
+					foreach (Component c in go.components) if (!c.destroyed && t.IsInstanceOfType(c)) list.Add(c);
 			return list;
 		}
 
 		static List<Component> Live()
 		{
 			var list = new List<Component>();
-			foreach (GameObject go in objects) if (!go.destroyed) list.AddRange(go.components);
+			foreach (GameObject go in objects) if (!go.destroyed && go.activeInHierarchy) list.AddRange(go.components);
 			return list;
 		}
 
