@@ -8,14 +8,15 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Plays the Unity player's part: loads the first scene, runs frames, and takes typed commands
-/// (run N, wait S, press Type.Method [arg], tap, show, quit) in place of the player's fingers and eyes.
+/// (run N, wait S, background S, press Type.Method [arg], tap, show, quit) in place of the player's fingers and eyes.
 /// </summary>
 public static class Program
 {
-	public static void Main()
+	/// <summary>Starts from the first scene, or from the scene named on the command line (a tool scene).</summary>
+	public static void Main(string[] args)
 	{
 		GameScenes.Register();
-		SceneManager.LoadScene("Loading");
+		SceneManager.LoadScene(args.Length > 0 ? args[0] : "Loading");
 		EngineHost.Frame();
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -30,6 +31,7 @@ public static class Program
 			{
 				case "run": EngineHost.RunFrames(int.Parse(words[1])); break;
 				case "wait": EngineHost.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+				case "background": EngineHost.Background(float.Parse(words[1], CultureInfo.InvariantCulture)); EngineHost.Frame(); break;
 				case "tap": EngineHost.Tap(); EngineHost.Frame(); break;
 				case "press": Press(words[1], words.Length > 2 ? words[2] : null); EngineHost.Frame(); break;
 				case "show": Console.Write(Show()); break;

@@ -215,7 +215,8 @@ public class FloorCaseManager : Singleton<FloorCaseManager>
 
                 }
 
-                if (temUnit[j].IsUnlock() == false)
+                // A floor already in crisis is counted above but not drawn again.
+                if (temUnit[j].IsUnlock() == false || temUnit[j].HasCase())
                 {
                     temUnit.RemoveAt(j);
                     continue;

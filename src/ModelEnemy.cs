@@ -737,9 +737,8 @@ public class ModelEnemy
         {
             return dictNormal_HP[toLevel];
         }
-        // Zero means nothing has been computed yet, so the table starts after the seeded levels 1
-        // to 3.
-        if (startLevel == 0)
+        // Levels 1 to 3 are seeded, so a start below them begins at 3.
+        if (startLevel < 3)
         {
             startLevel = 3;
         }

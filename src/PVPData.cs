@@ -84,12 +84,18 @@ public class PVPData : LocalString<PVPData, ED_PvpData>
 	}
 
 	/// <summary>
-	/// The animation keys of the dances set, in slot order.
+	/// The animation keys of the dances set, in slot order; with none set yet (the training lessons
+	/// come before the first dance card) those of a random dance, as a rival's empty deck gets.
 	/// </summary>
 	public List<string> GetAcions()
 	{
 		List<string> keys = new List<string>();
-		foreach (ModelRoleDance m in curActions)
+		List<ModelRoleDance> dances = curActions;
+		if (dances.Count == 0)
+		{
+			dances.Add(StaticRoleDance.Instance().GetModel(StaticRoleDance.Instance().GetRandomId()));
+		}
+		foreach (ModelRoleDance m in dances)
 		{
 			KMTools.AddRange(keys, m.actions);
 		}

@@ -26,7 +26,7 @@ public class PVPMatchManager : Singleton<PVPMatchManager> {
     void Update () {
         // Timing starts only once online time is available, using the stored match number as the
         // baseline.
-        if (!isOnLineTime && AV_Manager.IsOnlineTime) {
+        if (!isTimeInit && AV_Manager.IsOnlineTime) {
             preMatchNum = LocalString<PVPData, ED_PvpData>.instance.GetInt (ED_PvpData.GetMatchTimeNum);
             isOnLineTime = true;
             SetStartTime ();

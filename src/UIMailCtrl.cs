@@ -37,6 +37,11 @@ public class UIMailCtrl : MonoBehaviour
         Refresh();
     }
 
+    void OnDestroy()
+    {
+        MailManager.eventOnRefresh -= Refresh;
+    }
+
     void OnEnable()
     {
         

@@ -210,7 +210,7 @@ public class UIRhyLane : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the track's own list instead of a copy; a null list keeps the current events.
+    /// Copies the track's events, since Reset clears the lane's list; a null list keeps the current events.
     /// </summary>
     public void AddEventsToLane(List<KoreographyEvent> list)
     {
@@ -218,7 +218,7 @@ public class UIRhyLane : MonoBehaviour
         {
             return;
         }
-        laneEvents = list;
+        laneEvents = new List<KoreographyEvent>(list);
     }
 
     public void KMDebug()

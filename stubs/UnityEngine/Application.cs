@@ -7,8 +7,8 @@ namespace UnityEngine
 	/// <summary>Application settings and quitting.</summary>
 	public static class Application
 	{
-		/// <summary>GAME_DATA_PATH, or PersistentData beside the build output.</summary>
-		public static string persistentDataPath => Environment.GetEnvironmentVariable("GAME_DATA_PATH") is string p && p != "" ? p : Path.Combine(AppContext.BaseDirectory, "PersistentData");
+		/// <summary>GAME_DATA_PATH, or PersistentData beside the build output; the folder exists, as on a device.</summary>
+		public static string persistentDataPath => Directory.CreateDirectory(Environment.GetEnvironmentVariable("GAME_DATA_PATH") is string p && p != "" ? p : Path.Combine(AppContext.BaseDirectory, "PersistentData")).FullName;
 		public static bool isEditor => false;
 		public static bool isPlaying => true;
 		public static int targetFrameRate { get; set; } = -1;

@@ -75,4 +75,15 @@ public static class TestGame
 	{
 		return (T)EngineHost.FindObjects(typeof(T)).Find(c => c.gameObject.activeInHierarchy) ?? (T)EngineHost.FindObjects(typeof(T)).Find(c => true);
 	}
+
+	/// <summary>Runs frames until the condition holds: the server's answers come on worker threads.</summary>
+	public static bool RunUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 600 && !done(); i++)
+		{
+			System.Threading.Thread.Sleep(2);
+			EngineHost.Frame();
+		}
+		return done();
+	}
 }

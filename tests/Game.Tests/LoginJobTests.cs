@@ -1,0 +1,192 @@
+using System;
+using System.Linq;
+using LeanCloud;
+using UnityEngine;
+using Xunit;
+using ZenveRix;
+
+/// <summary>Name entry, the tutorial, login and the cloud save.</summary>
+public class LoginJobTests : IDisposable
+{
+	public LoginJobTests()
+	{
+		Dispose();
+	}
+
+	/// <summary>
+	/// The signed-in player's server records and the tutorial's dialog flag live in statics: each
+	/// test starts and ends signed out, with no dialog left from a scene that is gone.
+	/// </summary>
+	public void Dispose()
+	{
+		AV_Manager.curPlayerObj = null;
+		UserDataManager.curPlayerObj = null;
+		UIGuideDialogCtrl.isShowing = false;
+	}
+
+	/// <summary>
+	/// The name entered at the first tutorial step, as the player types it and taps OK, until the
+	/// answer shows (by default: the player's profile saved on the server).
+	/// </summary>
+	static void EnterName(string name, Func<bool> answered = null)
+	{
+		TestGame.Press("UIGuide_NewName.OnEndEdit", name);
+		TestGame.Press("UIGuide_NewName.BtnOk");
+		Assert.True(TestGame.RunUntil(answered ?? (() => AV_Manager.hasPlayerData)));
+	}
+
+	/// <summary>A first start at the login screen, nobody signed in on this process.</summary>
+	static void LoginScreen()
+	{
+		TestGame.NewSave();
+		TestGame.Load("Loading", 60);
+	}
+
+	/// <summary>A first start, left as a guest through the login screen.</summary>
+	internal static void GuestLogin()
+	{
+		LoginScreen();
+		TestGame.Press("LoginSceneMono.BtnLoginGamer");
+		WaitForScene("Game");
+	}
+
+	/// <summary>Waits for the scene the login or logout goes on to.</summary>
+	static void WaitForScene(string scene)
+	{
+		Assert.True(TestGame.RunUntil(() => EngineHost.currentScene == scene));
+		EngineHost.RunSeconds(2);
+	}
+
+	/// <summary>The player's cloud save on the server.</summary>
+	static AVObject CloudSave()
+	{
+		return new AVQuery<AVObject>("UserData").GetAsync(UserDataManager.ObjectID).Result;
+	}
+
+	[Fact]
+	public void WeChatLoginKeepsTheSaveOnTheServerAcrossLogoutAndLogin()
+	{
+		LoginScreen();
+		TestGame.Press("LoginSceneMono.BtnLoginByWeChat");
+		WaitForScene("Game");
+		string user = Environment.UserName + "@" + Environment.MachineName;
+		Assert.Equal(user, UserLoginManager.UserID);
+		Assert.Equal(user, CloudSave()["UserId"]);
+		HeroData.instance.AddBasicValue(E_HeroAttribute.Gold, new BasicValue(1234));
+		StatisticsData.instance.AddInt(E_Statistic.TapCount, 7);
+		TestGame.Press("UserLoginActive.BtnLogout");
+		WaitForScene("UserLogin");
+		Assert.Equal("", UserLoginManager.UserID);
+		Assert.Equal(0, HeroData.instance.Gold.intValue);
+		Assert.Equal(0, StatisticsData.instance.GetInt(E_Statistic.TapCount));
+		TestGame.Press("LoginSceneMono.BtnLoginByWeChat");
+		WaitForScene("Game");
+		Assert.Equal(1234, HeroData.instance.Gold.intValue);
+		Assert.Equal(7, StatisticsData.instance.GetInt(E_Statistic.TapCount));
+	}
+
+	[Fact]
+	public void InGameLoginBindsTheGuestOrSwitchesToTheBoundSave()
+	{
+		GuestLogin();
+		HeroData.instance.AddBasicValue(E_HeroAttribute.Gold, new BasicValue(500));
+		TestGame.Press("UserLoginActive.BtnLogin");
+		Assert.True(TestGame.RunUntil(() => TestGame.Show().Contains("用户绑定成功")));
+		Assert.True(TestGame.RunUntil(() => UserDataManager.IsLogin));
+		TestGame.Press("UserLoginActive.BtnLogout");
+		WaitForScene("UserLogin");
+		TestGame.Press("LoginSceneMono.BtnLoginGamer");
+		WaitForScene("Game");
+		Assert.Equal(0, HeroData.instance.Gold.intValue);
+		TestGame.Press("UserLoginActive.BtnLogin");
+		Assert.True(TestGame.RunUntil(() => TestGame.Find<UITipTwoButtonPanel>().gameObject.activeInHierarchy));
+		TestGame.Press("UITipTwoButtonPanel.BtnRight");
+		WaitForScene("UserLogin");
+		WaitForScene("Game");
+		Assert.Equal(500, HeroData.instance.Gold.intValue);
+	}
+
+	[Fact]
+	public void SaveIsUploadedOnceADayWhenTheLoginScreenSignsIn()
+	{
+		LoginScreen();
+		TestGame.Press("LoginSceneMono.BtnLoginByWeChat");
+		WaitForScene("Game");
+		GuideManager.instance.OpenAllGameSystem();
+		DateTime? uploaded = CloudSave().UpdatedAt;
+		TestGame.Load("UserLogin");
+		WaitForScene("Game");
+		Assert.Equal(uploaded, CloudSave().UpdatedAt);
+		HeroData.instance.SetData(E_HeroAttribute.UploadDataDate, DateTime.Now.AddDays(-1).Ticks.ToString());
+		TestGame.Load("UserLogin");
+		WaitForScene("Game");
+		Assert.NotEqual(uploaded, CloudSave().UpdatedAt);
+	}
+
+	[Fact]
+	public void NameEntrySavesTheNameAndThePlayersProfile()
+	{
+		TestGame.StartGame();
+		EnterName("小明");
+		Assert.Equal("小明", PVPData.instance.GetData(ED_PvpData.PVPName));
+		Assert.Equal(ED_Guide.TrainDance1, GuideData.instance.GetCurBaseStage());
+		Assert.Equal("小明", AV_Manager.curPlayerObj["name"]);
+		Assert.True(TestGame.RunUntil(() => AV_Manager.ObjectID == AV_Manager.curPlayerObj.ObjectId));
+	}
+
+	[Fact]
+	public void NameEntryRefusesEmptySensitiveAndTakenNames()
+	{
+		TestGame.StartGame();
+		AVObject other = new AVObject("PVPData");
+		other["name"] = "小红";
+		other.SaveAsync();
+		EnterName("", () => TestGame.Show().Contains("名字为空"));
+		EnterName("官方小明", () => TestGame.Show().Contains("名字不能包含：官方"));
+		EnterName("小红", () => TestGame.Show().Contains("已经存在的名字，请重试"));
+		Assert.Equal(ED_Guide.NewName, GuideData.instance.GetCurBaseStage());
+		Assert.Equal("", PVPData.instance.GetData(ED_PvpData.PVPName));
+	}
+
+	/// <summary>The tutorial panel on screen, or null.</summary>
+	static UIGuide_Base GuidePanel()
+	{
+		return EngineHost.FindObjects(typeof(UIGuide_Base)).Cast<UIGuide_Base>().SingleOrDefault(p => p.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void TutorialShowsTheCurrentStepsPanel()
+	{
+		TestGame.StartGame();
+		Assert.IsType<UIGuide_NewName>(GuidePanel());
+		EnterName("小明");
+		Assert.IsType<UIGuide_TrainDance1>(GuidePanel());
+		Assert.True(GameSystemData.instance.IsOpen(ED_GameSystem.PVP));
+		Assert.Equal(3, RoleData.instance.hasRoles.Count);
+		for (ED_Guide e = ED_Guide.TrainDance2; e <= ED_Guide.FloorCrisisGuide; e++)
+		{
+			GuideData.instance.SetData(ED_Guide.CurBaseStep, (int)e);
+			TestGame.Load("Game", 2);
+			Assert.Equal(e, GuidePanel().GuideType());
+		}
+	}
+
+	[Fact]
+	public void FinishedStepsOpenTheirSystemsButNeverMoveTheTutorialBack()
+	{
+		TestGame.NewSave();
+		GuideData.instance.GMFinishedAdd();
+		TestGame.Load("Game");
+		Assert.Null(GuidePanel());
+		for (ED_Guide e = ED_Guide.NewName; e <= ED_Guide.FloorCrisisGuide; e++)
+		{
+			GuideManager.instance.SetBaseStepFinished(e);
+		}
+		foreach (ED_GameSystem system in Enum.GetValues(typeof(ED_GameSystem)))
+		{
+			Assert.Equal(system != ED_GameSystem.Shop && system != ED_GameSystem.Reborn, GameSystemData.instance.IsOpen(system));
+		}
+		Assert.True(GuideData.instance.IsFinishAll());
+		Assert.Null(GuidePanel());
+	}
+}
