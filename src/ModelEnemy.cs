@@ -358,9 +358,10 @@ public class ModelEnemy
             // Levels 11 to 13 are seeded in dropNormal, so this lookup cannot miss.
             return dropNormal[toLevel];
         }
-        if (startLevel == toLevel)
+        // A lower level (set back by hand or by another save) was filled on the way up.
+        if (startLevel >= toLevel)
         {
-            return dropNormal[startLevel];
+            return dropNormal[toLevel];
         }
 
         if (startLevel < 13)
@@ -742,7 +743,7 @@ public class ModelEnemy
         {
             startLevel = 3;
         }
-        if (startLevel == toLevel)
+        if (startLevel >= toLevel)
         {
             return dictNormal_HP[toLevel];
         }
@@ -807,9 +808,9 @@ public class ModelEnemy
         {
             startLevel = 4;
         }
-        if (startLevel == toLevel)
+        if (startLevel >= toLevel)
         {
-            return dictBossHP[startLevel];
+            return dictBossHP[toLevel];
         }
 
         startLevel += 1;

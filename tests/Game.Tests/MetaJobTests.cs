@@ -298,6 +298,12 @@ public class MetaJobTests : IDisposable
 		EngineHost.RunFrames(5);
 		Assert.Contains("levelInfo/textLevel: 60", TestGame.Show());
 		Assert.Equal(3, LevelData.StageCount());
+		// Back down to a level the customers' tables already hold, and on from there.
+		LevelData.instance.FinishedLevel();
+		Type("inputLevel", "20");
+		LevelData.instance.FinishedLevel();
+		EngineHost.RunFrames(5);
+		Assert.Contains("levelInfo/textLevel: 21", TestGame.Show());
 		TestGame.Press("GM.BtnAddTimeScale");
 		Assert.Equal(1.5f, Time.timeScale);
 		Assert.Contains("当前时间倍数1.5", TestGame.Show());

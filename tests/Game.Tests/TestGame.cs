@@ -1,4 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -30,7 +34,54 @@ public static class TestGame
 		}
 		PlayerPrefs.DeleteAll();
 		LocalTools.ClearAllData();
+		ForgetStores();
 		LeanCloud.AVObject.ClearAll();
+		UnityEngine.Random.InitState(1);
+	}
+
+	/// <summary>
+	/// Drops every save store, so each loads again from the cleared save, and takes the listeners of
+	/// the dropped stores and of destroyed objects off the game's static events: a new process.
+	/// </summary>
+	static void ForgetStores()
+	{
+		IList stores = (IList)typeof(LocalTools).GetField("stores", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		HashSet<object> gone = new HashSet<object>(stores.Cast<object>());
+		HashSet<Type> types = new HashSet<Type>();
+		foreach (Type type in typeof(HeroData).Assembly.GetTypes())
+		{
+			for (Type t = type; t != null && !t.ContainsGenericParameters; t = t.BaseType)
+			{
+				types.Add(t);
+			}
+		}
+		foreach (object store in gone)
+		{
+			for (Type t = store.GetType(); t != null; t = t.BaseType)
+			{
+				t.GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.DeclaredOnly)?.SetValue(null, null);
+			}
+		}
+		stores.Clear();
+		foreach (Type t in types)
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && f.GetValue(null) is Delegate d)
+				{
+					Delegate kept = null;
+					foreach (Delegate call in d.GetInvocationList())
+					{
+						bool destroyed = call.Target is UnityEngine.Object o && o == null;
+						if (!destroyed && !gone.Contains(call.Target))
+						{
+							kept = Delegate.Combine(kept, call);
+						}
+					}
+					f.SetValue(null, kept);
+				}
+			}
+		}
 	}
 
 	/// <summary>Loads a scene the start registers and runs some frames.</summary>
