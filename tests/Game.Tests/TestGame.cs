@@ -37,6 +37,11 @@ public static class TestGame
 		ForgetStores();
 		LeanCloud.AVObject.ClearAll();
 		UnityEngine.Random.InitState(1);
+		// What the last run left in the game's statics: the server records and an open dialog.
+		AV_Manager.curPlayerObj = null;
+		UserDataManager.curPlayerObj = null;
+		UIGuideDialogCtrl.isShowing = false;
+		UITipPvpLvUpPanel.isShowing = false;
 	}
 
 	/// <summary>
