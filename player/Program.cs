@@ -42,13 +42,20 @@ public static class Program
 		EngineHost.Quit();
 	}
 
-	/// <summary>Calls a method on the live component of that type, as a button or event trigger would.</summary>
+	/// <summary>
+	/// Calls a method on the live component of that type, as a button or event trigger would; an
+	/// object name before a colon (Name:Type.Method) picks one of several, by its path's end.
+	/// </summary>
 	public static void Press(string target, string arg = null)
 	{
+		int colon = target.IndexOf(':');
+		string objectName = colon < 0 ? null : target.Substring(0, colon);
+		target = target.Substring(colon + 1);
 		int dot = target.LastIndexOf('.');
 		string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
 		Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null);
 		Component c = type == null ? null : EngineHost.FindObjects(type).Cast<Component>()
+			.Where(o => objectName == null || Path(o.transform).EndsWith(objectName))
 			.OrderByDescending(o => o.gameObject.activeInHierarchy).FirstOrDefault();
 		MethodInfo m = c == null ? null : type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
 			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
