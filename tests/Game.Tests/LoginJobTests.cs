@@ -6,24 +6,8 @@ using Xunit;
 using ZenveRix;
 
 /// <summary>Name entry, the tutorial, login and the cloud save.</summary>
-public class LoginJobTests : IDisposable
+public class LoginJobTests
 {
-	public LoginJobTests()
-	{
-		Dispose();
-	}
-
-	/// <summary>
-	/// The signed-in player's server records and the tutorial's dialog flag live in statics: each
-	/// test starts and ends signed out, with no dialog left from a scene that is gone.
-	/// </summary>
-	public void Dispose()
-	{
-		AV_Manager.curPlayerObj = null;
-		UserDataManager.curPlayerObj = null;
-		UIGuideDialogCtrl.isShowing = false;
-	}
-
 	/// <summary>
 	/// The name entered at the first tutorial step, as the player types it and taps OK, until the
 	/// answer shows (by default: the player's profile saved on the server).

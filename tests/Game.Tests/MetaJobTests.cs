@@ -7,20 +7,8 @@ using Xunit;
 using ZenveRix;
 
 /// <summary>Mail and its tool, notices, wish, statistics, settings, share, rating and the developer panel.</summary>
-public class MetaJobTests : IDisposable
+public class MetaJobTests
 {
-	public MetaJobTests()
-	{
-		Dispose();
-	}
-
-	/// <summary>The signed-in player's server records live in statics: each test starts and ends signed out.</summary>
-	public void Dispose()
-	{
-		AV_Manager.curPlayerObj = null;
-		UserDataManager.curPlayerObj = null;
-	}
-
 	/// <summary>A new game named at the first tutorial step (which saves the player's profile), then past the tutorial.</summary>
 	static void StartNamedGame()
 	{

@@ -17,13 +17,11 @@ public class PvpExtrasJobTests : IDisposable
 
 	/// <summary>
 	/// A played save with its player record on the server, as the tutorial's naming step leaves it.
-	/// As on a fresh start, the server's clock is today and no record is held yet (earlier tests
-	/// may have left theirs).
+	/// As on a fresh start, the server's clock is today.
 	/// </summary>
 	static void Start()
 	{
 		TimeManager.RefreshCurTime(DateTime.Now);
-		AV_Manager.curPlayerObj = null;
 		TestGame.StartPlayedGame();
 		AV_Manager.instance.needUploadPlayerFirst = true;
 		TestGame.RunUntil(() => AV_Manager.ObjectID != string.Empty);

@@ -9,27 +9,11 @@ using ZenveRix;
 public class RhythmPvpJobTests
 {
 	/// <summary>
-	/// A played save as in a fresh process (none of the handlers that objects of earlier tests'
-	/// scenes left on the game's static events), with the first record of the player on the server
-	/// that the tutorial's name step saves.
+	/// A played save with the first record of the player on the server that the tutorial's name
+	/// step saves.
 	/// </summary>
 	static void StartPlayed()
 	{
-		AV_Manager.curPlayerObj = null;
-		foreach (Type t in typeof(BattleFlow).Assembly.GetTypes())
-		{
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-			{
-				if (!t.ContainsGenericParameters && f.GetValue(null) is Delegate d)
-				{
-					foreach (Delegate h in d.GetInvocationList().Where(h => h.Target is UnityEngine.Object o && o == null))
-					{
-						d = Delegate.Remove(d, h);
-					}
-					f.SetValue(null, d);
-				}
-			}
-		}
 		TestGame.StartPlayedGame();
 		AV_Manager.instance.needUploadPlayerFirst = true;
 		EngineHost.RunSeconds(1);
