@@ -162,7 +162,7 @@ public class DropManager : Singleton<DropManager>
             {
                 if (isFinalBox)//保底的直接给
                 {
-                    EventOnOpenBox();
+                    ShopManager.instance.OpenShopBox(mShopBox);
                 }
                 UIBoxContentPanel.instance.Refresh(mShopBox, isFinalBox ? false : true);
             }

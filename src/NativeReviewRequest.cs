@@ -7,5 +7,6 @@ public class NativeReviewRequest
 {
 	public static void RequestReview()
 	{
+		StoreReview.RequestReview();
     }
 }

@@ -130,9 +130,8 @@ public class QTEManager : Singleton<QTEManager>
     {
         isWait = true;
         yield return new WaitForSeconds(time);
-        // CheckQte may start another wait, which is then refused because isWait is still true.
-        CheckQte();
         isWait = false;
+        CheckQte();
     }
 
     private void Finished()

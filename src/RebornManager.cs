@@ -149,6 +149,7 @@ public class RebornManager : Singleton<RebornManager>
             int index = (int)modelpvp.skillbox -1;
             ModelVersusSkill item = RebornData.instance.shopItems[index];
             RebornData.instance.BuyItem(item);
+            SetSkill(item.modelSkill, item.Value);
             RebornData.instance.RefreshBonusSkill(item);
             RebornData.instance.SaveData();
             Debug.Log("解锁了第" + modelpvp.skillbox + "融资条目");

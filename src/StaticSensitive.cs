@@ -38,6 +38,7 @@ public class StaticSensitive : StaticJson<StaticSensitive>
             }
             return true;
         }
+        lastFeiFa = str;
         return false;
     }
 }

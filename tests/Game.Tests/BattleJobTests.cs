@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -127,6 +128,24 @@ public class BattleJobTests
 	}
 
 	[Fact]
+	public void GuaranteedFifthLevelBoxIsShownAndPaidAtOnce()
+	{
+		TestGame.StartPlayedGame(1e9);
+		TestGame.Press("UIHeroLvPanel.Upgrade100");
+		LevelData.instance.SetData(E_LevelData.CurLevel, 5);
+		// The roll lands on the last tier, the guaranteed box.
+		typeof(DropManager).GetField("bossBoxRare5", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(DropManager.instance, new float[] { 0, 0, 0, 100 });
+		UIBoxContentPanel box = UIBoxContentPanel.instance;
+		int cards = Cards();
+		TapUntil(() => box.gameObject.activeSelf, 2000);
+		Assert.True(Active(box, "goRollFinish"));
+		Assert.False(Active(box, "goRerollByLevel"));
+		Assert.Equal(cards + ShopManager.instance.dictOpenBox.Values.Sum(), Cards());
+		Assert.True(Cards() > cards);
+		Assert.Equal(0, EngineHost.errorCount);
+	}
+
+	[Fact]
 	public void GemsFinishABossOrderOnlyWhenThereAreTen()
 	{
 		TestGame.StartPlayedGame(1);
@@ -164,6 +183,23 @@ public class BattleJobTests
 		Assert.False(TestGame.Find<QTEObject>().gameObject.activeSelf);
 		Assert.Equal(1, StatisticsData.instance.GetInt(E_Statistic.QteAttackCount));
 		Assert.True(GuideData.instance.IsFinishFlow(ED_Guide.PopQte));
+	}
+
+	[Fact]
+	public void QteTargetComesAgainAfterAMissedRoll()
+	{
+		TestGame.StartPlayedGame(1);
+		TapUntil(BattleFlow.IsBossFlow);
+		// From this seed the first roll (3 to 6 s in) misses, and a later one brings a target.
+		Random.InitState(2);
+		GameObject target = TestGame.Find<QTEObject>().gameObject;
+		EngineHost.RunSeconds(6);
+		Assert.False(target.activeSelf);
+		for (int i = 0; i < 20 && !target.activeSelf; i++)
+		{
+			EngineHost.RunSeconds(1);
+		}
+		Assert.True(target.activeSelf);
 	}
 
 	[Fact]

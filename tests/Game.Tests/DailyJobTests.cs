@@ -40,7 +40,7 @@ public class DailyJobTests
 		EngineHost.RunSeconds(5);
 		Assert.Equal(1, SignData.instance.SumDays);
 		Assert.Equal(TimeManager.nowTime.Date.Ticks.ToString(), SignData.instance.GetData(ED_Sign.LastDate));
-		Assert.InRange(Gems - gems, 15, 20);
+		Assert.Equal(gems + 20, Gems);
 		TestGame.Press("UISignManager.OnSign");
 		Assert.Contains("当前不能签到", TestGame.Show());
 		Assert.Equal(1, SignData.instance.SumDays);

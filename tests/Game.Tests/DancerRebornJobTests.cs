@@ -351,8 +351,10 @@ public class DancerRebornJobTests
 		}
 		ModelVersusSkill item = RebornData.instance.shopItems[0];
 		Assert.Equal(1, item.level);
+		Assert.Equal(item.Value / 100f, BuffModelManager.GetValue(BuffType.总产能), 3);
 		OpenFunding();
 		TestGame.Press("UIRebornItem.OnClick");
+		Assert.Contains("mainSkillItem/txtDesc: 总产能 +" + item.Value + "%", TestGame.Show());
 		TestGame.Press("UIRebornSkillUpgradePanel.BtnUpgrade");
 		Assert.Equal(1, item.level);
 		Assert.Contains("融资币不够", TestGame.Show());

@@ -127,6 +127,7 @@ public class LoginJobTests
 		other.SaveAsync();
 		EnterName("", () => TestGame.Show().Contains("名字为空"));
 		EnterName("官方小明", () => TestGame.Show().Contains("名字不能包含：官方"));
+		EnterName("客服", () => TestGame.Show().Contains("名字不能包含：客服"));
 		EnterName("小红", () => TestGame.Show().Contains("已经存在的名字，请重试"));
 		Assert.Equal(ED_Guide.NewName, GuideData.instance.GetCurBaseStage());
 		Assert.Equal("", PVPData.instance.GetData(ED_PvpData.PVPName));

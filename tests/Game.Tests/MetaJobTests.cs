@@ -86,12 +86,12 @@ public class MetaJobTests
 		int gems = Gems;
 		TestGame.Press("UIMailInfo.BtnGetAward");
 		EngineHost.RunSeconds(5);
-		// 100 gems fly as 15 drops, each stored rounded to a whole gem.
-		Assert.Equal(gems + 105, Gems);
+		// 100 gems fly as 30 drops, each stored rounded to a whole gem.
+		Assert.Equal(gems + 90, Gems);
 		Assert.Equal(50, HeroData.instance.rebornCoin.intValue);
 		TestGame.Press("UIMailInfo.BtnGetAward");
 		EngineHost.RunSeconds(5);
-		Assert.Equal(gems + 105, Gems);
+		Assert.Equal(gems + 90, Gems);
 		Assert.Contains("此邮件已经领取", TestGame.Show());
 		TestGame.Press("UIMailInfo.BtnDelMail");
 		EngineHost.RunSeconds(1);
@@ -233,8 +233,8 @@ public class MetaJobTests
 		Assert.False(TestGame.Find<UISettingPanel>().gameObject.activeSelf);
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("RhythmVolume", 1));
 		Assert.Equal(0.25f, PlayerPrefs.GetFloat("MusicVolume", 1));
-		TestGame.Press("UISettingPanel.BtnAddQQ");
-		Assert.Contains("未安装手机QQ或当前版本不支持", TestGame.Show());
+		Assert.Contains("QQ stand-in: opened group dance_club_players", Log(() => TestGame.Press("UISettingPanel.BtnAddQQ")));
+		Assert.DoesNotContain("未安装手机QQ", TestGame.Show());
 		Assert.Equal(1, PlayerPrefs.GetInt("joinQQGroup", 0));
 		RhythmManager.volume = 1;
 		SoundManager.musicVolume = 1;
@@ -350,7 +350,9 @@ public class MetaJobTests
 	public void RateButtonAsksForAReview()
 	{
 		TestGame.StartGame();
-		Assert.Contains("点击了评论", Log(() => TestGame.Press("UIBtnRateGame.OnClick")));
+		string log = Log(() => TestGame.Press("UIBtnRateGame.OnClick"));
+		Assert.Contains("StoreReview stand-in: review dialog requested", log);
+		Assert.Contains("点击了评论", log);
 		Assert.Equal(0, EngineHost.errorCount);
 	}
 }

@@ -240,7 +240,7 @@ public class PvpExtrasJobTests : IDisposable
 		TestGame.Press("UIA_PvpStepItem.BtnGet");
 		EngineHost.RunSeconds(3);
 		int got = HeroData.instance.Diamond;
-		Assert.True(got > gems);
+		Assert.Equal(gems + 20, got);
 		Assert.Contains("prbItem(Clone)/txtButton: 已领取", TestGame.Show());
 		TestGame.Press("UIA_PvpStepItem.BtnGet");
 		EngineHost.RunSeconds(3);
@@ -295,6 +295,20 @@ public class PvpExtrasJobTests : IDisposable
 		Assert.Equal(BattleFlowType.NormalStage, BattleFlow.curFlow.FlowType());
 		Assert.Contains("prbGroup(Clone)/txtTitle: 流行", TestGame.Show());
 		Assert.Equal(0, EngineHost.errorCount);
+	}
+
+	[Fact]
+	public void HandbookStylesListTheirOwnSongsAndMoves()
+	{
+		Start();
+		OpenHandBook();
+		Assert.Matches("txtTitle: ACG\r?\n.*txtName: ACG舞曲", TestGame.Show());
+		foreach (HandBookGroup group in HandBookManager.instance.grpHandBook)
+		{
+			string style = StaticAchievementDance.GetDanceDesc(group.intTp);
+			Assert.All(group.musicAch, a => Assert.StartsWith(style, a.modelMusic.Info));
+			Assert.All(group.listModelRoleDance, m => Assert.StartsWith(style, m.Name));
+		}
 	}
 
 	[Fact]
