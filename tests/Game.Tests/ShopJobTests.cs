@@ -209,8 +209,8 @@ public class ShopJobTests
 		UnityPurchasing.CompletePurchaseForTest("MonthCardFix30");
 		EngineHost.RunSeconds(5);
 		Assert.False(ShopMonthCardManager.CanBuy());
-		// Gems drawn as more items than drop_draw_max are rounded item by item (1300 as 15 x 87).
-		Assert.InRange(Gems - gems, 1290, 1305);
+		// Gems drawn as more items than drop_draw_max are rounded item by item (1300 as 30 x 43).
+		Assert.Equal(gems + 1290, Gems);
 		Assert.Equal(30, StatisticsData.instance.GetInt(E_Statistic.RMBCount));
 		gems = Gems;
 		TestGame.Press("UIShopMonthCardCtrl.BtnTake");
