@@ -12,8 +12,13 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-	/// <summary>Starts from the first scene, or from the scene named on the command line (a tool scene).</summary>
-	public static void Main(string[] args)
+	/// <summary>
+	/// Starts from the first scene, or from the scene named on the command line (a tool scene), on the main loop:
+	/// the server's answers come in at the next frame, before the next command.
+	/// </summary>
+	public static void Main(string[] args) => EngineHost.RunOnMainLoop(() => Start(args));
+
+	static void Start(string[] args)
 	{
 		GameScenes.Register();
 		SceneManager.LoadScene(args.Length > 0 ? args[0] : "Loading");

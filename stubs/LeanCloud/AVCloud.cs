@@ -1,4 +1,4 @@
-// Stand-in for LeanCloud's cloud functions: the server time is the machine's time.
+// Stand-in for LeanCloud's cloud functions: the server time is the server stand-in's clock.
 using System;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -10,7 +10,7 @@ namespace LeanCloud
 		public static Task<DateTime> GetServerDateTimeAsync()
 		{
 			Debug.Log("LeanCloud stand-in: server time asked");
-			return Task.FromResult(DateTime.Now);
+			return Task.FromResult(Server.Now);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for LeanCloud's storage SDK: objects kept in process memory, no network.
+// Stand-in for LeanCloud's storage SDK: objects kept by the server stand-in (Server.cs) in a file, no network.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -7,18 +7,16 @@ using UnityEngine;
 namespace LeanCloud
 {
 	/// <summary>
-	/// One record of a class. SaveAsync stores a copy in a static table per class; queries read those copies.
+	/// One record of a class. SaveAsync stores a copy on the server, a table per class; queries read those copies.
 	/// </summary>
 	public class AVObject
 	{
-		static readonly Dictionary<string, Dictionary<string, AVObject>> tables = new Dictionary<string, Dictionary<string, AVObject>>();
-
 		internal readonly string className;
-		readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
 		public string ObjectId { get; set; }
-		public DateTime? CreatedAt { get; private set; }
-		public DateTime? UpdatedAt { get; private set; }
+		public DateTime? CreatedAt { get; internal set; }
+		public DateTime? UpdatedAt { get; internal set; }
 
 		public AVObject(string className)
 		{
@@ -44,20 +42,20 @@ namespace LeanCloud
 		}
 
 		/// <summary>
-		/// Assigns an id on the first save and stamps the dates. Saving with an id already stored updates
-		/// that record: the keys set here replace the stored ones, the others stay.
+		/// Assigns an id on the first save and stamps the dates by the server's clock. Saving with an id already
+		/// stored updates that record: the keys set here replace the stored ones, the others stay.
 		/// </summary>
 		public Task SaveAsync()
 		{
-			lock (tables)
+			lock (Server.gate)
 			{
-				var table = Table(className);
+				var table = Server.Table(className);
 				if (string.IsNullOrEmpty(ObjectId))
 				{
-					ObjectId = Guid.NewGuid().ToString("N").Substring(0, 24);
+					ObjectId = Server.NewId();
 				}
 				AVObject stored;
-				var now = DateTime.Now;
+				var now = Server.Now;
 				if (table.TryGetValue(ObjectId, out stored))
 				{
 					foreach (var pair in values)
@@ -75,6 +73,7 @@ namespace LeanCloud
 				UpdatedAt = now;
 				stored.CreatedAt = CreatedAt;
 				stored.UpdatedAt = now;
+				Server.Write();
 			}
 			Debug.Log("LeanCloud stand-in: saved " + className + " " + ObjectId);
 			return Task.CompletedTask;
@@ -82,30 +81,28 @@ namespace LeanCloud
 
 		public Task DeleteAsync()
 		{
-			lock (tables)
+			lock (Server.gate)
 			{
-				Table(className).Remove(ObjectId ?? string.Empty);
+				Server.Table(className).Remove(ObjectId ?? string.Empty);
+				Server.Write();
 			}
 			Debug.Log("LeanCloud stand-in: deleted " + className + " " + ObjectId);
 			return Task.CompletedTask;
 		}
 
-		/// <summary>Empties the in-memory store (for tests).</summary>
+		/// <summary>Forgets the records read from the server's folder; the next use reads it again (for tests).</summary>
 		public static void ClearAll()
 		{
-			lock (tables)
-			{
-				tables.Clear();
-			}
+			Server.Unload();
 		}
 
 		/// <summary>Copies of the stored records of a class, as a fetch from the server would give.</summary>
 		internal static List<AVObject> Stored(string className)
 		{
 			var list = new List<AVObject>();
-			lock (tables)
+			lock (Server.gate)
 			{
-				foreach (var stored in Table(className).Values)
+				foreach (var stored in Server.Table(className).Values)
 				{
 					list.Add(stored.Copy());
 				}
@@ -136,17 +133,6 @@ namespace LeanCloud
 				copy.values[pair.Key] = pair.Value;
 			}
 			return copy;
-		}
-
-		static Dictionary<string, AVObject> Table(string className)
-		{
-			Dictionary<string, AVObject> table;
-			if (!tables.TryGetValue(className, out table))
-			{
-				table = new Dictionary<string, AVObject>();
-				tables[className] = table;
-			}
-			return table;
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for LeanCloud's query API: filters the objects saved in process memory.
+// Stand-in for LeanCloud's query API: filters the objects saved on the server stand-in.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,8 +1,11 @@
 // Host side of the engine stand-in: the frame loop, lifecycle messages, scenes, destruction, coroutines and invokes.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -29,6 +32,7 @@ namespace UnityEngine
 		static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
 		static readonly List<InvokeCall> invokes = new List<InvokeCall>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+		static readonly MainLoop mainLoop = new MainLoop();
 
 		class InvokeCall
 		{
@@ -41,10 +45,39 @@ namespace UnityEngine
 		/// <summary>Registers what a scene holds: build creates its GameObjects and components.</summary>
 		public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
+		/// <summary>
+		/// Runs the host's loop on this thread as a task of the main loop's scheduler: a continuation attached there to
+		/// a task (ContinueWith takes the current scheduler) waits for the start of the next frame and runs on this thread.
+		/// </summary>
+		public static void RunOnMainLoop(Action loop)
+		{
+			mainLoop.thread = Thread.CurrentThread;
+			var task = new Task(loop);
+			task.RunSynchronously(mainLoop);
+			task.GetAwaiter().GetResult();
+		}
+
+		/// <summary>Queues the tasks given to it; each frame runs them first, and those they queue in turn.</summary>
+		sealed class MainLoop : TaskScheduler
+		{
+			internal Thread thread;
+			readonly ConcurrentQueue<Task> queued = new ConcurrentQueue<Task>();
+
+			protected override void QueueTask(Task task) => queued.Enqueue(task);
+			protected override bool TryExecuteTaskInline(Task task, bool wasQueued) => Thread.CurrentThread == thread && TryExecuteTask(task);
+			protected override IEnumerable<Task> GetScheduledTasks() => queued.ToArray();
+
+			internal void RunQueued()
+			{
+				while (queued.TryDequeue(out Task task)) TryExecuteTask(task);
+			}
+		}
+
 		/// <summary>Runs one frame: Start, Update, invokes, coroutines, LateUpdate, end of frame.</summary>
 		public static void Frame()
 		{
 			inFrame = true;
+			mainLoop.RunQueued();
 			Time.Advance();
 			Input.tapNow = tapPending;
 			tapPending = false;
@@ -96,10 +129,11 @@ namespace UnityEngine
 			Pause(false);
 		}
 
-		/// <summary>OnApplicationQuit to every active component, then PlayerPrefs.Save().</summary>
+		/// <summary>OnApplicationQuit to every active component, Application.quitting, then PlayerPrefs.Save().</summary>
 		public static void Quit()
 		{
 			foreach (Component c in Live()) if (c.awoken && !c.destroyed && c.go.activeInHierarchy) Call(c, "OnApplicationQuit");
+			Application.Quitting();
 			PlayerPrefs.Save();
 			hasQuit = true;
 		}

@@ -17,10 +17,12 @@ using ZenveRix;
 public static class TestGame
 {
 	static readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+	static readonly string serverPath = dataPath + "-server";
 
 	static TestGame()
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+		Environment.SetEnvironmentVariable("GAME_SERVER_PATH", serverPath);
 		GameScenes.Register();
 	}
 
@@ -28,9 +30,12 @@ public static class TestGame
 	public static void NewSave()
 	{
 		EngineHost.Reset();
-		if (Directory.Exists(dataPath))
+		foreach (string path in new[] { dataPath, serverPath })
 		{
-			Directory.Delete(dataPath, true);
+			if (Directory.Exists(path))
+			{
+				Directory.Delete(path, true);
+			}
 		}
 		PlayerPrefs.DeleteAll();
 		LocalTools.ClearAllData();
