@@ -6,18 +6,17 @@ public class TimeManager : Singleton<TimeManager> {
     public const string TimeKey = "Time_Off";
     public static bool IsServerTime { get; private set; }
     /// <summary>
-    /// Server time taken at the moment of sync; nowTime adds the seconds since startup to it.
+    /// Server time taken at the moment of sync; nowTime adds the seconds since the sync to it.
     /// </summary>
     private static DateTime mTime;
+    private static float syncRealtime;
     public static DateTime nowTime
     {
         get
         {
             if (IsServerTime)
             {
-                // Adds the whole realtimeSinceStartup, not the time since the sync, so a sync made
-                // 100 s after launch runs 100 s ahead.
-                return serverTime.AddSeconds(Time.realtimeSinceStartup);
+                return serverTime.AddSeconds(Time.realtimeSinceStartup - syncRealtime);
             }
             else
             {
@@ -69,6 +68,7 @@ public class TimeManager : Singleton<TimeManager> {
     {
         IsServerTime = true;
         serverTime = dt;
+        syncRealtime = Time.realtimeSinceStartup;
         var toffStr = PlayerPrefs.GetString(TimeKey, "0");
         // The stored value is a tick count; the default "0" gives year 1, so the first sync always
         // counts as a new day, and a non-number throws.
