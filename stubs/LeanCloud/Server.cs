@@ -14,7 +14,7 @@ namespace LeanCloud
 {
 	/// <summary>
 	/// The records, read from the file when first used and written when a record is saved or deleted and when the
-	/// application quits. The file holds {"aheadSeconds": s, "classes": {"Class": [record, ...]}}; a record is an
+	/// process ends. The file holds {"aheadSeconds": s, "classes": {"Class": [record, ...]}}; a record is an
 	/// object of its fields with "objectId", "createdAt" and "updatedAt" (ISO 8601), a date field as
 	/// {"__type": "Date", "iso": "..."}. A record written there by hand without id or dates gets them when read.
 	/// </summary>
@@ -25,6 +25,20 @@ namespace LeanCloud
 		static readonly JsonSerializerOptions indented = new JsonSerializerOptions { WriteIndented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 		static Dictionary<string, Dictionary<string, AVObject>> tables;
 		static double ahead;
+
+		static Server()
+		{
+			AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+			{
+				lock (gate)
+				{
+					if (tables != null)
+					{
+						Write();
+					}
+				}
+			};
+		}
 
 		static string FolderPath => Environment.GetEnvironmentVariable("GAME_SERVER_PATH") is string p && p != "" ? p : Path.Combine(AppContext.BaseDirectory, "ServerData");
 		static string FilePath => Path.Combine(FolderPath, "LeanCloud.json");
@@ -66,10 +80,6 @@ namespace LeanCloud
 		{
 			lock (gate)
 			{
-				if (tables != null)
-				{
-					Application.quitting -= Write;
-				}
 				tables = null;
 			}
 		}
@@ -82,7 +92,6 @@ namespace LeanCloud
 			}
 			tables = new Dictionary<string, Dictionary<string, AVObject>>();
 			ahead = 0;
-			Application.quitting += Write;
 			if (!File.Exists(FilePath))
 			{
 				return;

@@ -12,9 +12,6 @@ namespace UnityEngine
 		public static bool isEditor => false;
 		public static bool isPlaying => true;
 		public static int targetFrameRate { get; set; } = -1;
-		/// <summary>Raised when the application quits, after OnApplicationQuit.</summary>
-		public static event Action quitting;
-		internal static void Quitting() => quitting?.Invoke();
 		public static void Quit() => EngineHost.Quit();
 	}
 }

@@ -129,11 +129,10 @@ namespace UnityEngine
 			Pause(false);
 		}
 
-		/// <summary>OnApplicationQuit to every active component, Application.quitting, then PlayerPrefs.Save().</summary>
+		/// <summary>OnApplicationQuit to every active component, then PlayerPrefs.Save().</summary>
 		public static void Quit()
 		{
 			foreach (Component c in Live()) if (c.awoken && !c.destroyed && c.go.activeInHierarchy) Call(c, "OnApplicationQuit");
-			Application.Quitting();
 			PlayerPrefs.Save();
 			hasQuit = true;
 		}

@@ -145,11 +145,17 @@ public class ServerJobTests : IClassFixture<ServerJobTests.Played>, IDisposable
 		Assert.Contains("parentCur/prbItemCur(Clone)/txtName: Bob", shown);
 	}
 
+	/// <summary>
+	/// A day spent on the login screen counts from the server's next answer on; the next start goes on from the
+	/// day signed, and a day in the background brings the second sign-in day.
+	/// </summary>
 	[Fact]
 	public void ServerClockGoesOnFromTheLastStartSoTheNextSignInDayComes()
 	{
-		Start("a", Guest + "press UISignManager.OnSign\nwait 3\nbackground 86400\n");
-		string shown = Start("a", Again + "press UIAcivityCtrl.BtnOpenWish\npress UIAcivityCtrl.BtnOpenSign\npress UISignManager.OnSign\nwait 3\nshow\n");
+		const string Sign = "press UIAcivityCtrl.BtnOpenWish\npress UIAcivityCtrl.BtnOpenSign\npress UISignManager.OnSign\nwait 3\nshow\n";
+		Start("a", "run 60\nbackground 86400\npress LoginSceneMono.BtnLoginGamer\nwait 10\n" + Sign);
+		Assert.Contains("当前不能签到", Start("a", Again + Sign + "background 86400\n"));
+		string shown = Start("a", Again + Sign);
 		Assert.DoesNotContain("当前不能签到", shown);
 		Assert.Contains("textGold: 500\n", shown);
 	}
