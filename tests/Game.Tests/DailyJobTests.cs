@@ -36,6 +36,7 @@ public class DailyJobTests
 	{
 		Start();
 		int gems = Gems;
+		TestGame.Press("Activity:UIBtnOpenWindow.OnClick");
 		TestGame.Press("UISignManager.OnSign");
 		EngineHost.RunSeconds(5);
 		Assert.Equal(1, SignData.instance.SumDays);
@@ -44,6 +45,17 @@ public class DailyJobTests
 		TestGame.Press("UISignManager.OnSign");
 		Assert.Contains("当前不能签到", TestGame.Show());
 		Assert.Equal(1, SignData.instance.SumDays);
+		// Closed and opened again a day later, the window pays the second day's 500 gold.
+		TestGame.Press("UIAcivityCtrl/BtnClose:UIBtnCloseAllWindow.BtnClose");
+		EngineHost.Background(86400);
+		TestGame.Press("Activity:UIBtnOpenWindow.OnClick");
+		double gold = HeroData.instance.Gold.largeValue;
+		gems = Gems;
+		TestGame.Press("UISignManager.OnSign");
+		EngineHost.RunSeconds(5);
+		Assert.Equal(2, SignData.instance.SumDays);
+		Assert.Equal(gems, Gems);
+		Assert.InRange(HeroData.instance.Gold.largeValue - gold, 500, 510);
 		Assert.Equal(0, EngineHost.errorCount);
 	}
 
@@ -51,6 +63,7 @@ public class DailyJobTests
 	public void SignRewardsByDay()
 	{
 		Start();
+		TestGame.Press("Activity:UIBtnOpenWindow.OnClick");
 		SignedYesterday(2);
 		Assert.True(SignManager.instance.CanSign());
 		TestGame.Press("UISignManager.OnSign");

@@ -154,6 +154,7 @@ public class MetaJobTests
 	public void WishIsMadeTodayAndTakenTomorrow()
 	{
 		TestGame.StartPlayedGame();
+		TestGame.Press("Activity:UIBtnOpenWindow.OnClick");
 		TestGame.Press("UIAcivityCtrl.BtnOpenWish");
 		UIWishItem gemWish = EngineHost.FindObjects(typeof(UIWishItem)).Cast<UIWishItem>().First(i => i.model != null && i.model.rewardId == 100002);
 		gemWish.BtnItemByWishSelect();
@@ -176,6 +177,7 @@ public class MetaJobTests
 	public void WishWaitsADayAndLapsesAfterTheNext()
 	{
 		TestGame.StartPlayedGame();
+		TestGame.Press("Activity:UIBtnOpenWindow.OnClick");
 		TestGame.Press("UIAcivityCtrl.BtnOpenWish");
 		TestGame.Press("UIWishCtrl.BtnSetWish");
 		Assert.Contains("请选择想要实现的奖励", TestGame.Show());

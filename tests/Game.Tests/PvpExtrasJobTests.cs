@@ -235,6 +235,7 @@ public class PvpExtrasJobTests : IDisposable
 	{
 		Start();
 		Climb(1);
+		TestGame.Press("Activity:UIBtnOpenWindow.OnClick");
 		TestGame.Press("UIAcivityCtrl.BtnOpenPvpStep");
 		int gems = HeroData.instance.Diamond;
 		TestGame.Press("UIA_PvpStepItem.BtnGet");
@@ -255,6 +256,7 @@ public class PvpExtrasJobTests : IDisposable
 		// A stage not reached yet gives nothing.
 		Start();
 		Climb(1);
+		TestGame.Press("Activity:UIBtnOpenWindow.OnClick");
 		TestGame.Press("UIAcivityCtrl.BtnOpenPvpStep");
 		UIA_PvpStepItem stage18 = (UIA_PvpStepItem)EngineHost.FindObjects(typeof(UIA_PvpStepItem)).FindAll(c => c.gameObject.activeInHierarchy)[1];
 		stage18.BtnGet();

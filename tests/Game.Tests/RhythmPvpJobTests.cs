@@ -345,6 +345,16 @@ public class RhythmPvpJobTests
 	}
 
 	[Fact]
+	public void StageBoxesWindowListsEveryStageAfterTheTablesFirstRow()
+	{
+		StartPlayed();
+		TestGame.Press("UIPopupCtrl.ShowPvpPanel");
+		TestGame.Press("UIPvpPanel.BtnOpenStageInfo");
+		Assert.Equal(StaticVersusRank.Instance().listModel.Count - 1, TestGame.Show().Split('\n').Count(l => l.Contains("prbAwardTip(Clone)/goParent/prbItem(Clone)/txtStage: ")));
+		Assert.Equal(0, EngineHost.errorCount);
+	}
+
+	[Fact]
 	public void AtTheTopRankADanceOffMovesTheScore()
 	{
 		StartWithLineUp();
