@@ -113,16 +113,24 @@ namespace UnityEngine
 		}
 
 		static bool IsEvent(Type t) => t != null && (t.Namespace == "UnityEngine.Events" || IsEvent(t.BaseType));
+		static bool IsClosure(Type t) => t != null && t.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false);
 
-		/// <summary>Objects in the copied tree are remapped, arrays/lists and serializable classes copied,
-		/// other references keep the copy's own constructed value (or are shared when it has none).</summary>
+		/// <summary>Objects in the copied tree are remapped, arrays/lists and serializable classes copied, event
+		/// listeners rebound to the copies of their objects, other references keep the copy's own constructed value (or are shared when it has none).</summary>
 		static object CopyValue(object v, object fresh, Dictionary<Object, Object> map, int depth)
 		{
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
 			Type t = v.GetType();
 			if (t.IsValueType || v is string) return v;
-			if (v is Delegate) return depth == 0 ? fresh : v;
+			if (v is Delegate d)
+			{
+				if (depth == 0) return fresh;
+				// A listener on an object or captured objects inside the copied tree calls the copies, as a persistent call does.
+				if (!(d.Target is Object) && !IsClosure(d.Target?.GetType())) return v;
+				object target = CopyValue(d.Target, null, map, depth + 1);
+				return ReferenceEquals(target, d.Target) ? v : Delegate.CreateDelegate(d.GetType(), target, d.Method);
+			}
 			if (depth > 4) return v;
 			if (v is Array a)
 			{
@@ -137,7 +145,7 @@ namespace UnityEngine
 				return nl;
 			}
 			string ns = t.Namespace ?? "";
-			if (!ns.StartsWith("System") && (t.IsDefined(typeof(SerializableAttribute), false) || IsEvent(t)))
+			if (!ns.StartsWith("System") && (t.IsDefined(typeof(SerializableAttribute), false) || IsEvent(t) || IsClosure(t)))
 			{
 				object c = memberwiseClone.Invoke(v, null);
 				for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)

@@ -91,7 +91,7 @@ public class DancerRebornJobTests
 		// Nobody works the floor yet: the first card is the one picked.
 		TestGame.Press("UIRoleList.BtnOffOnWork");
 		Assert.Same(cards[0].model, Worker(0));
-		list.BtnSelectUI(cards[1]);
+		cards[1].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		TestGame.Press("UIRoleList.BtnOffOnWork");
 		Assert.Same(cards[1].model, Worker(0));
 		Assert.Equal(-1, cards[0].model.attribution);
