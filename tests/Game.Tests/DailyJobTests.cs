@@ -88,6 +88,10 @@ public class DailyJobTests
 		{
 			TestGame.Press("UIHeroLvPanel.Upgrade");
 		}
+		// The reward popup shows the done mission and the new one, then drops the gems.
+		EngineHost.RunSeconds(0.5f);
+		Assert.Contains("goFsm/newItem/textDesc: 升级楼层5次", TestGame.Show());
+		EngineHost.RunSeconds(5);
 		Assert.Equal(gems + 5, Gems);
 		Assert.Equal(1, MissionData.instance.GetData(E_MissionData.PVEStarCount));
 		Assert.Equal(6, MissionManager.instance.missions[0].id);
@@ -139,6 +143,7 @@ public class DailyJobTests
 			TestGame.Press("UIHeroLvPanel.Upgrade");
 		}
 		Assert.Equal(5, MissionData.instance.GetData(E_MissionData.PVEStarCount));
+		EngineHost.RunSeconds(5);
 		Assert.Equal(gems + 2, Gems);
 	}
 
