@@ -35,6 +35,9 @@ public class BattleJobTests
 	{
 		TestGame.StartPlayedGame(1);
 		Assert.Equal("0", HeroData.instance.Gold.ToString());
+		// The gold counter pulses as the coins land.
+		Animation pulse = EngineHost.FindObjects(typeof(UIMoneyAnim)).Find(c => c.name == "Gold").GetComponentInChildren<Animation>();
+		TapUntil(() => pulse.isPlaying);
 		TapUntil(BattleFlow.IsBossFlow);
 		string shown = TestGame.Show();
 		Assert.Contains("levelInfo/textStage: 10/10", shown);
@@ -92,6 +95,23 @@ public class BattleJobTests
 		TapUntil(() => !BattleFlow.IsBossFlow());
 		Assert.Equal(2, LevelData.GetLevelNum());
 		Assert.Equal(0, LevelData.instance.GetData(E_LevelData.IsFailed));
+	}
+
+	[Fact]
+	public void FightAgainTipPulsesOnTheRepeatStageWhenTheFloorsWouldBeatTheBoss()
+	{
+		TestGame.StartPlayedGame();
+		TestGame.Press("FloorView_Build.BtnUnlock");
+		FloorManager.instance.LevelUp(FloorData.instance.units[0], 20);
+		GuideData.instance.SetData(ED_Guide.Restart, 1);
+		Animator tip = TestGame.Find<UIFightAgainTip>().GetComponentInChildren<Animator>();
+		TestGame.Press("UILevelInfo.BtnFightBoss");
+		TapUntil(BattleFlow.IsBossFlow);
+		TestGame.Press("UILevelInfo.BtnExitBoss");
+		EngineHost.RunSeconds(2);
+		Assert.True(tip.enabled);
+		TestGame.Press("UILevelInfo.BtnFightBoss");
+		Assert.False(tip.enabled);
 	}
 
 	[Fact]

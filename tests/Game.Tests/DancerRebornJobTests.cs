@@ -151,6 +151,34 @@ public class DancerRebornJobTests
 	}
 
 	[Fact]
+	public void FloorButtonJumpsOverQuietBuildingsToTheFloorInCrisis()
+	{
+		TestGame.StartPlayedGame(1e12);
+		TestGame.Press("FloorView_Build.BtnUnlock");
+		StartLater(3600);
+		// A crisis on the first floor; then the floors of two buildings open, so the buttons reach the third.
+		Assert.True(FloorData.instance.units[0].HasCase());
+		for (int i = 1; i < 2 * FloorData.FloorsByBuild; i++)
+		{
+			FloorViewCtrl.instance.floorCreaters[i / FloorData.FloorsByBuild].pieceButtom.BtnUnlock();
+			TestGame.Press("FloorView_Build.BtnUnlock");
+		}
+		Assert.Equal(new[] { 1 }, FloorCaseManager.instance.GetCrisisList().ConvertAll(m => m.GetBuildIndex()));
+		for (int i = 0; i < 2; i++)
+		{
+			TestGame.Press("BtnRight:UIBtnCamMoveFloor.OnClick");
+			EngineHost.RunSeconds(1);
+		}
+		Assert.Equal(2, CamMoveByFloor.CurFloorNum);
+		Transform left = EngineHost.FindObjects(typeof(UIBtnCamMoveFloor)).Find(b => ((UIBtnCamMoveFloor)b).isLeft).transform;
+		Assert.True(left.GetComponentInChildren<UnityEngine.UI.Image>().enabled);
+		TestGame.Press("BtnLeft:UIBtnCamMoveFloor.OnClick");
+		EngineHost.RunSeconds(1);
+		Assert.Equal(0, CamMoveByFloor.CurFloorNum);
+		Assert.Equal(0, EngineHost.errorCount);
+	}
+
+	[Fact]
 	public void SponsorAngelFliesByOnItsTimerAndPaysOnce()
 	{
 		TestGame.StartPlayedGame();
@@ -212,6 +240,8 @@ public class DancerRebornJobTests
 		attacks = 0;
 		EngineHost.RunSeconds(5);
 		Assert.True(attacks > 0);
+		// The hero's auto-serve bar is on screen while the skill runs.
+		Assert.True(TestGame.Find<UIHeroAutoAtkSlider>().GetComponentInChildren<UnityEngine.UI.Slider>(true).gameObject.activeInHierarchy);
 		// Started again after the skill's time: it is over and the hero waits.
 		StartLater(skill.time + 1);
 		EngineHost.RunSeconds(2);
@@ -220,6 +250,7 @@ public class DancerRebornJobTests
 		EngineHost.RunSeconds(5);
 		Hero.eventOnAutoAttack -= count;
 		Assert.Equal(0, attacks);
+		Assert.False(TestGame.Find<UIHeroAutoAtkSlider>().GetComponentInChildren<UnityEngine.UI.Slider>(true).gameObject.activeInHierarchy);
 		Assert.Equal(0, EngineHost.errorCount);
 	}
 
@@ -239,9 +270,14 @@ public class DancerRebornJobTests
 		double award = HeroData.instance.OfflineAward.GetDouble();
 		Assert.True(award > 0);
 		Assert.Contains("UIOfflinePanel/textAward: " + HeroData.instance.OfflineAward, TestGame.Show());
+		// The entry button, on screen while the award waits, opens the popup again.
+		GameObject entry = TestGame.Find<UIOfflinePanelCheck>().target;
+		Assert.True(entry.activeSelf);
+		entry.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		double gold = HeroData.instance.Gold.GetDouble();
 		TestGame.Press("UIOfflinePanel.BtnGet");
 		EngineHost.RunSeconds(3);
+		Assert.False(entry.activeSelf);
 		Assert.Equal(gold + award, HeroData.instance.Gold.GetDouble(), 3);
 		Assert.Equal(0, HeroData.instance.OfflineAward.GetDouble());
 		// A second tap pays nothing more.
@@ -280,10 +316,12 @@ public class DancerRebornJobTests
 		TestGame.Press("UITipAngelPanel.OnClickSkillCenter");
 		EngineHost.RunSeconds(2);
 		Assert.Equal(before + 0.5f, BuffModelManager.GetValue(BuffType.总产能), 3);
+		Assert.Contains("UISkillIconCtrl/Skill_", TestGame.Show());
 		Time.timeScale = 10;
 		EngineHost.RunSeconds(12);
 		Time.timeScale = 1;
 		Assert.Equal(before, BuffModelManager.GetValue(BuffType.总产能), 3);
+		Assert.DoesNotContain("UISkillIconCtrl/Skill_", TestGame.Show());
 	}
 
 	[Fact]

@@ -310,12 +310,15 @@ public class RhythmPvpJobTests
 	public void PvpLevelRankFlowersAndStageBox()
 	{
 		StartPlayed();
+		TestGame.Press("UIPopupCtrl.ShowPvpPanel");
 		PVPPlayerManager players = PVPPlayerManager.instance;
-		// Exp: the level rises when the next level's exp is reached, at most one level a call.
+		// Exp: the level rises when the next level's exp is reached, at most one level a call; the PVP window's tip shows the new level.
 		players.AddExp(9);
 		Assert.Equal(0, players.level);
 		players.AddExp(1);
 		Assert.Equal(1, players.level);
+		EngineHost.RunFrames(2);
+		Assert.Contains("pnlPvpLvUp/item/txtLevel: 1", TestGame.Show());
 		Assert.Contains(RoleActionData.instance.unlocks, m => m.templateID == 130001);
 		players.AddExp(100);
 		Assert.Equal(2, players.level);
