@@ -85,7 +85,7 @@ public class DancerRebornJobTests
 		Role(110001, 1);
 		Role(110002, 1);
 		TestGame.Press("FloorView_Normal.BtnOpenDetail");
-		TestGame.Find<UIFloorItem>().BtnRoleInfo(null);
+		TestGame.Press("Role_Null:UIRoleItem.BtnWindowByFloor");
 		UIRoleList list = TestGame.Find<UIRoleList>();
 		UIRoleItem[] cards = list.GetComponentsInChildren<UIRoleItem>();
 		// Nobody works the floor yet: the first card is the one picked.
