@@ -115,8 +115,8 @@ namespace UnityEngine
 		static bool IsEvent(Type t) => t != null && (t.Namespace == "UnityEngine.Events" || IsEvent(t.BaseType));
 		static bool IsClosure(Type t) => t != null && t.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false);
 
-		/// <summary>Objects in the copied tree are remapped, arrays/lists and serializable classes copied, event
-		/// listeners rebound to the copies of their objects, other references keep the copy's own constructed value (or are shared when it has none).</summary>
+		/// <summary>Objects in the copied tree are remapped, arrays/lists and serializable classes copied, event listeners
+		/// rebound to the copies of their objects, other references keep the copy's own constructed value (or are shared when it has none).</summary>
 		static object CopyValue(object v, object fresh, Dictionary<Object, Object> map, int depth)
 		{
 			if (v == null) return null;
