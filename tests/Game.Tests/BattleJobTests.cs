@@ -152,8 +152,8 @@ public class BattleJobTests
 		TapUntil(BattleFlow.IsBossFlow);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Contains("txtDialog: 超级订单出现了<color=#FF0000FF>突破口</color>，快点它！", TestGame.Show());
-		TestGame.Press("UIGuideDialogCtrl.HideFsm");
-		EngineHost.RunFrames(30);
+		// The tutor's pointer animation ends on its own while the game is paused.
+		EngineHost.RunSeconds(1);
 		TestGame.Press("UIGuideDialogCtrl.BtnNext");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(TestGame.Find<QTEObject>().gameObject.activeSelf);

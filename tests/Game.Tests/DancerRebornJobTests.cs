@@ -201,10 +201,8 @@ public class DancerRebornJobTests
 		Assert.Equal(0, attacks);
 		TestGame.Press("UIBtnOpenWheel.BtnOpen");
 		TestGame.Press("UIWheelPanel.BtnGet");
-		EngineHost.RunFrames(3);
 		// The spin's end stops the bottles at the marker.
-		TestGame.Press("UIMilkCtrl.MoveToCenter");
-		EngineHost.RunSeconds(3);
+		Assert.True(TestGame.RunUntil(() => UIMilkCtrl.instance.isMoveFinished));
 		ModelPassiveSkillWheel skill = WheelSkillManager.instance.curSkill;
 		Assert.NotNull(skill);
 		Assert.Contains(skill.SkillDesc, TestGame.Show());

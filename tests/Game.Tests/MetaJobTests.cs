@@ -164,7 +164,8 @@ public class MetaJobTests
 		int gems = Gems;
 		TestGame.Press("UIWishCtrl.BtnTakeWish");
 		bool granted = TestGame.Show().Split('\n').Any(l => l.EndsWith("txtTitle: 许愿成功"));
-		TestGame.Press("UIWishTakeAward.SetToClick", "true");
+		// The popup's show animation lets the claim be tapped once it ends.
+		EngineHost.RunSeconds(1);
 		TestGame.Press("UIWishTakeAward.BtnTakeAward");
 		EngineHost.RunSeconds(5);
 		Assert.Equal(gems + (granted ? 30 : 2), Gems);
