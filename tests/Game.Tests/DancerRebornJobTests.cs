@@ -310,6 +310,13 @@ public class DancerRebornJobTests
 		Assert.Equal(coin * 10, HeroData.instance.Gold.GetDouble());
 		Assert.Equal(1, RebornData.instance.SumCount);
 		Assert.Contains("\"CurLevel\":1", PlayerPrefs.GetString("LevelData"));
+		// The result window shows the round's coins and closes once its show animation has ended.
+		Assert.Contains("UIRebornAnimCtrl/goParent/txtSum: " + new BasicValue(coin), TestGame.Show());
+		TestGame.Press("UIRebornAnimCtrl.BtnClose");
+		Assert.True(UIRebornAnimCtrl.instance.IsShowing);
+		EngineHost.RunSeconds(2);
+		TestGame.Press("UIRebornAnimCtrl.BtnClose");
+		Assert.False(UIRebornAnimCtrl.instance.IsShowing);
 		// The next round asks for 25 boss levels more.
 		TestGame.Press("UIRebornPanel.BtnReborn");
 		Assert.Contains("融资要求老板等级达到75", TestGame.Show());

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using ZenveRix;
 
@@ -342,6 +343,36 @@ public class RhythmPvpJobTests
 		TestGame.Press("UIPopupCtrl.ShowPvpPanel");
 		TestGame.Press("UIPvpPanel.BtnOpenLevelAward");
 		Assert.Equal(StaticVersus.Instance().listModel.Count, TestGame.Show().Split('\n').Count(l => l.Contains("prbVersusItem(Clone)/txtLevel: ")));
+	}
+
+	[Fact]
+	public void DanceOffToANewStageShowsItsPopupAndTheBoxRerollsOnceByAd()
+	{
+		StartWithLineUp();
+		PVPPlayerManager.instance.AddFlower(3);
+		DanceOff();
+		EngineHost.RunSeconds(3);
+		TestGame.Press("UIStage_VS.BtnWin");
+		// The panel's end animation shows the flowers; their end brings the new-stage popup.
+		Assert.True(TestGame.RunUntil(() => TestGame.Show().Contains("UIPVPAwardPopPanel(Clone)/uiTitle/txtLevel: ")));
+		string screen = TestGame.Show();
+		Assert.Contains("uiTitle/txtLevel: 0级", screen);
+		Assert.Contains("uiTitle/txtExp: 2/10", screen);
+		Assert.Contains("uiTitle/txtStage: 19", screen);
+		UIPvpFlowerInfo flowers = EngineHost.FindObjects(typeof(UIPvpFlowerInfo)).Cast<UIPvpFlowerInfo>().Single(i => i.gameObject.activeInHierarchy);
+		Assert.Equal("Flowers3", flowers.name);
+		Assert.Single(flowers.GetComponentsInChildren<Image>());
+		// Once the gather animation has ended, the popup hands over to the box, whose reroll an ad pays once.
+		EngineHost.RunSeconds(2);
+		TestGame.Press("UIPVPAwardPopPanel.OnClick");
+		GameObject reroll = Child(UIBoxContentPanel.instance, "goRerollByFree_Step");
+		Assert.True(reroll.activeInHierarchy);
+		string wealth = Wealth();
+		TestGame.Press("UIBoxContentPanel.BtnRollByFreeOrStep");
+		EngineHost.RunFrames(2);
+		Assert.NotEqual(wealth, Wealth());
+		Assert.False(reroll.activeInHierarchy);
+		Assert.Equal(0, EngineHost.errorCount);
 	}
 
 	[Fact]
