@@ -155,6 +155,55 @@ public class LoginJobTests
 		}
 	}
 
+	/// <summary>Closes the tutor's dialog once its pointer animation has ended, after it shows that line.</summary>
+	static void NextAfter(string line)
+	{
+		Assert.True(TestGame.RunUntil(() => TestGame.Show().Contains("txtDialog: " + line)));
+		EngineHost.RunSeconds(1);
+		TestGame.Press("UIGuideDialogCtrl.BtnNext");
+	}
+
+	[Fact]
+	public void TutorialEndsWithTheFirstFundingRoundAndTheFirstFloorCrisis()
+	{
+		TestGame.StartPlayedGame(1e9);
+		TestGame.Press("UIHeroLvPanel.Upgrade100");
+		GuideData.instance.SetData(ED_Guide.CurBaseStep, (int)ED_Guide.Reborn);
+		GuideData.instance.SetData(ED_Guide.PopQte, 1);
+		TestGame.Load("Game");
+		// A boss won brings the tutor to the funding button, the funding window and its confirmation.
+		for (int i = 0; i < 1000 && LevelData.GetLevelNum() < 2; i++)
+		{
+			EngineHost.Tap();
+			EngineHost.RunFrames(3);
+		}
+		NextAfter("去融资界面看看。");
+		TestGame.Press("RebornBtn(Clone):UIBtnOpenWindow.OnClick");
+		NextAfter("是时候进行<color=#FF0000FF>融资</color>了。");
+		TestGame.Press("UIRebornPanel.BtnReborn");
+		EngineHost.RunSeconds(1);
+		TestGame.Press("UITipRebornPanel.BtnRight");
+		Assert.Equal(ED_Guide.RebornFinised, GuidePanel().GuideType());
+		EngineHost.RunSeconds(2);
+		TestGame.Press("UIRebornAnimCtrl.BtnClose");
+		NextAfter("融资成功，重新出发！");
+		// The third floor's unlock brings the first crisis, which the tutor points at until it is resolved.
+		HeroData.instance.AddBasicValue(E_HeroAttribute.Gold, new BasicValue(1000));
+		TestGame.Press("FloorView_Buttom.BtnUnlock");
+		for (int i = 0; i < 3; i++)
+		{
+			TestGame.Press("FloorView_Build.BtnUnlock");
+		}
+		NextAfter("楼层出现了<color=#FF0000FF>危机</color>，快去处理！");
+		for (int i = 0; i < 20; i++)
+		{
+			TestGame.Press("FloorViewCase.BtnClick");
+		}
+		Assert.Equal(ED_Guide.BaseFinished, GuideData.instance.GetCurBaseStage());
+		Assert.Null(GuidePanel());
+		Assert.Equal(0, EngineHost.errorCount);
+	}
+
 	[Fact]
 	public void FinishedStepsOpenTheirSystemsButNeverMoveTheTutorialBack()
 	{
