@@ -3,12 +3,13 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
 /// Plays the Unity player's part: loads the first scene, runs frames, and takes typed commands
-/// (run N, wait S, background S, press Type.Method [arg], tap, show, quit) in place of the player's fingers and eyes.
+/// (run N, wait S, background S, press Type.Method [arg], click Name, tap, hold S, show, quit) in place of the player's fingers and eyes.
 /// </summary>
 public static class Program
 {
@@ -33,7 +34,9 @@ public static class Program
 				case "wait": EngineHost.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
 				case "background": EngineHost.Background(float.Parse(words[1], CultureInfo.InvariantCulture)); EngineHost.Frame(); break;
 				case "tap": EngineHost.Tap(); EngineHost.Frame(); break;
+				case "hold": EngineHost.Hold(float.Parse(words[1], CultureInfo.InvariantCulture)); EngineHost.Frame(); break;
 				case "press": Press(words[1], words.Length > 2 ? words[2] : null); EngineHost.Frame(); break;
+				case "click": Click(words[1]); EngineHost.Frame(); break;
 				case "show": Console.Write(Show()); break;
 				case "quit": EngineHost.Quit(); return;
 				default: Console.WriteLine("unknown command: " + words[0]); break;
@@ -43,8 +46,10 @@ public static class Program
 	}
 
 	/// <summary>
-	/// Calls a method on the live component of that type, as a button or event trigger would; an
-	/// object name before a colon (Name:Type.Method) picks one of several, by its path's end.
+	/// Calls a public method on the live component of that type, as a button or event trigger would; an
+	/// object name before a colon (Name:Type.Method, Name#2:Type.Method for the second of that path) picks
+	/// one of several, by its path's end. Refused while every button of that handler is hidden. A pointer
+	/// handler gets a pointer event at the screen position given as x,y.
 	/// </summary>
 	public static void Press(string target, string arg = null)
 	{
@@ -54,34 +59,88 @@ public static class Program
 		int dot = target.LastIndexOf('.');
 		string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
 		Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null);
-		Component c = type == null ? null : EngineHost.FindObjects(type).Cast<Component>()
-			.Where(o => objectName == null || Path(o.transform).EndsWith(objectName))
-			.OrderByDescending(o => o.gameObject.activeInHierarchy).FirstOrDefault();
-		MethodInfo m = c == null ? null : type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
-		if (m == null)
+		Component c = type == null ? null : Pick(EngineHost.FindObjects(type), objectName);
+		MethodInfo[] ms = c == null ? new MethodInfo[0] : type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
+			.Where(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1)).ToArray();
+		if (ms.Length == 0)
 		{
 			Console.WriteLine("nothing to press: " + target);
 			return;
 		}
-		object[] args = arg == null ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+		Button[] buttons = EngineHost.FindObjects(typeof(Button)).Cast<Button>()
+			.Where(b => EngineHost.Calls(b.onClick, c, method)).ToArray();
+		if (buttons.Length > 0 && !buttons.Any(b => b.gameObject.activeInHierarchy))
+		{
+			Console.WriteLine("nothing pressed: the buttons of " + target + " are hidden");
+			return;
+		}
+		foreach (MethodInfo m in ms)
+		{
+			object[] args = arg == null ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+			if (args.Length > 0 && args[0] == null)
+			{
+				continue;
+			}
+			Run(() => m.Invoke(m.IsStatic ? null : c, args));
+			return;
+		}
+		Console.WriteLine("bad argument for " + target + ": " + arg);
+	}
+
+	/// <summary>Clicks the button whose object path ends with the name (Name#2 for the second of that path), unless hidden.</summary>
+	public static void Click(string name)
+	{
+		Button b = (Button)Pick(EngineHost.FindObjects(typeof(Button)), name);
+		if (b == null || !b.gameObject.activeInHierarchy)
+		{
+			Console.WriteLine("nothing to click: " + name + (b == null ? "" : " is hidden"));
+			return;
+		}
+		Run(b.onClick.Invoke);
+	}
+
+	/// <summary>Of the components whose path ends with the name (any when null), the one at its place (Name#N, from 1) among them, active ones first.</summary>
+	static Component Pick(System.Collections.Generic.List<Component> found, string name)
+	{
+		int hash = name == null ? -1 : name.LastIndexOf('#');
+		int place = hash < 0 || !int.TryParse(name.Substring(hash + 1), out place) ? 1 : place;
+		name = hash < 0 ? name : name.Substring(0, hash);
+		return found.Where(o => name == null || Path(o.transform).EndsWith(name))
+			.OrderByDescending(o => o.gameObject.activeInHierarchy).ElementAtOrDefault(place - 1);
+	}
+
+	static void Run(Action call)
+	{
 		try
 		{
-			m.Invoke(m.IsStatic ? null : c, args);
+			call();
 		}
-		catch (TargetInvocationException e)
+		catch (Exception e)
 		{
-			Debug.LogError(e.InnerException);
+			Debug.LogError(e is TargetInvocationException t ? t.InnerException : e);
 		}
 	}
 
+	/// <summary>The argument as that type, or null when it does not convert; a pointer event from a screen position x,y.</summary>
 	static object Convert(string arg, Type t)
 	{
-		if (t.IsEnum)
+		try
 		{
-			return Enum.Parse(t, arg);
+			if (t == typeof(BaseEventData) || t == typeof(PointerEventData))
+			{
+				string[] xy = arg.Split(',');
+				return new PointerEventData(EventSystem.current) { position = new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)) };
+			}
+			if (t.IsEnum)
+			{
+				return Enum.Parse(t, arg);
+			}
+			return System.Convert.ChangeType(arg, t, CultureInfo.InvariantCulture);
 		}
-		return System.Convert.ChangeType(arg, t, CultureInfo.InvariantCulture);
+		catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException || e is OverflowException || e is IndexOutOfRangeException)
+		{
+			return null;
+		}
 	}
 
 	/// <summary>What the screen shows: every active text with its object path, a line each.</summary>

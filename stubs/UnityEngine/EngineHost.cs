@@ -20,7 +20,7 @@ namespace UnityEngine
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static int loadingAsset;
-		static bool building, inFrame, tapPending;
+		static bool building, inFrame, tapPending, releasePending;
 		static List<Component> pending;
 		static string pendingScene;
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -47,7 +47,8 @@ namespace UnityEngine
 			inFrame = true;
 			Time.Advance();
 			Input.tapNow = tapPending;
-			tapPending = false;
+			bool release = releasePending;
+			tapPending = releasePending = false;
 			List<Component> live = Live();
 			foreach (Component c in live)
 				if (Runs(c) && !c.started)
@@ -55,7 +56,7 @@ namespace UnityEngine
 					c.started = true;
 					Call(c, "Start");
 				}
-			if (Input.tapNow) EventSystems.EventTrigger.Tap();
+			if (Input.tapNow || release) EventSystems.EventTrigger.Press(Input.tapNow, release);
 			foreach (Component c in live) if (c.started && Runs(c)) Call(c, "Update");
 			foreach (InvokeCall i in invokes.ToArray())
 			{
@@ -79,8 +80,20 @@ namespace UnityEngine
 		/// <summary>Runs frames covering s seconds of unscaled time.</summary>
 		public static void RunSeconds(float s) => RunFrames((int)Math.Ceiling(s / Step - 1e-4));
 
-		/// <summary>Input.GetMouseButtonDown(0) is true during the next frame.</summary>
-		public static void Tap() => tapPending = true;
+		/// <summary>Input.GetMouseButtonDown(0) is true during the next frame, and the screen is pressed and released in it.</summary>
+		public static void Tap() => tapPending = releasePending = true;
+
+		/// <summary>A press on the screen held for s seconds: down in the next frame, frames run, released in the frame after.</summary>
+		public static void Hold(float s)
+		{
+			tapPending = true;
+			RunSeconds(s);
+			releasePending = true;
+		}
+
+		/// <summary>Whether the event has a listener that calls that method on that target: the start's look at a button's wiring.</summary>
+		public static bool Calls(Events.UnityEventBase e, object target, string method) =>
+			e.listeners.Exists(d => d.Target == target && d.Method.Name == method);
 
 		/// <summary>OnApplicationPause(paused) to every active component.</summary>
 		public static void Pause(bool paused)
@@ -114,7 +127,7 @@ namespace UnityEngine
 			invokes.Clear();
 			loads.Clear();
 			pendingScene = currentScene = null;
-			building = inFrame = tapPending = Input.tapNow = hasQuit = false;
+			building = inFrame = tapPending = releasePending = Input.tapNow = hasQuit = false;
 			Time.Reset();
 			Resources.Clear();
 			PlayerPrefs.Unload();

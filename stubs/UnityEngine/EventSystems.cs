@@ -24,7 +24,7 @@ namespace UnityEngine.EventSystems
 
 	public enum EventTriggerType { PointerDown, PointerUp, PointerClick }
 
-	/// <summary>Scene-wired pointer callbacks; a tap on the screen raises down, up and click on every active trigger.</summary>
+	/// <summary>Scene-wired pointer callbacks; a press on the screen raises down, its release up and click, on every active trigger.</summary>
 	public class EventTrigger : MonoBehaviour
 	{
 		public class TriggerEvent : UnityEngine.Events.UnityEvent<BaseEventData> { }
@@ -35,9 +35,12 @@ namespace UnityEngine.EventSystems
 		}
 		public System.Collections.Generic.List<Entry> triggers = new System.Collections.Generic.List<Entry>();
 
-		internal static void Tap()
+		internal static void Press(bool down, bool release)
 		{
-			foreach (EventTriggerType type in new[] { EventTriggerType.PointerDown, EventTriggerType.PointerUp, EventTriggerType.PointerClick })
+			var types = new System.Collections.Generic.List<EventTriggerType>();
+			if (down) types.Add(EventTriggerType.PointerDown);
+			if (release) types.AddRange(new[] { EventTriggerType.PointerUp, EventTriggerType.PointerClick });
+			foreach (EventTriggerType type in types)
 				foreach (EventTrigger t in EngineHost.FindObjects(typeof(EventTrigger)))
 					if (t.isActiveAndEnabled)
 						foreach (Entry e in t.triggers)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: no touches; one mouse-button press per EngineHost.Tap.
+// Stand-in for UnityEngine.Input: no touches; the mouse button goes down with EngineHost.Tap or Hold.
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

@@ -228,7 +228,7 @@ public class MetaJobTests
 		TestGame.Press("UISettingPanel.OnMainMusic", "0.25");
 		Assert.Contains("txtDanceMusic: 50%", TestGame.Show());
 		Assert.Contains("txtMainMusic: 25%", TestGame.Show());
-		TestGame.Press("UIBtnCloseWindow.BtnClose");
+		TestGame.Click("UISettingPanel/BtnClose/button");
 		EngineHost.RunSeconds(1);
 		Assert.False(TestGame.Find<UISettingPanel>().gameObject.activeSelf);
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("RhythmVolume", 1));

@@ -26,6 +26,13 @@ public class ShopJobTests
 		EngineHost.RunSeconds(5);
 	}
 
+	/// <summary>A timed pack the daily roll drew, as the next start of the Game scene shows it.</summary>
+	static void DrawnPack(int id)
+	{
+		ShopGiftData.instance.ShowOtherGift(id, 0);
+		TestGame.Load("Game");
+	}
+
 	static T Live<T>(Func<T, bool> which) where T : Component
 	{
 		return EngineHost.FindObjects(typeof(T)).Cast<T>().First(c => c.gameObject.activeInHierarchy && which(c));
@@ -37,17 +44,17 @@ public class ShopJobTests
 		Start();
 		Gems = 100;
 		BasicValue gold = HeroData.instance.Gold;
-		TestGame.Press("UIShopItem.OnClick");
+		TestGame.Click("item_一小袋现金/btnObj");
 		TestGame.Press("UITipManager.BtnLeft");
 		EngineHost.RunSeconds(5);
 		Assert.Equal(80, Gems);
 		Assert.True(HeroData.instance.Gold > gold);
 		Assert.Contains("textGem: 80", TestGame.Show());
 		Gems = 19;
-		TestGame.Press("UIShopItem.OnClick");
+		TestGame.Click("item_一小袋现金/btnObj");
 		Assert.Contains("小红花不够", TestGame.Show());
 		Assert.False(TestGame.Find<UITipManager>().gameObject.activeSelf);
-		Live<UIShopItem>(i => i.modelItem.CashType == ModelShop.ECashType.RMB).SendMessage("OnClick");
+		TestGame.Click("item_一小袋小红花/btnObj");
 		Assert.Contains("支付没有启用", TestGame.Show());
 		Assert.False(ShopManager.instance.isPurchasing);
 		Assert.Equal(19, Gems);
@@ -152,10 +159,9 @@ public class ShopJobTests
 		Assert.True(ShopGiftData.instance.IsGetFirstGift());
 		Assert.Equal(gems + 100, Gems);
 		Assert.DoesNotContain("首充礼包", TestGame.Show());
-		// A timed pack for gems (50, three times), shown as the daily roll would.
-		ShopGiftManager.instance.testId = 5;
-		TestGame.Press("ShopGiftManager.TestAddGift");
-		UIShopPackageItem pack = Live<UIShopPackageItem>(i => i.model.templateID == 5);
+		// A timed pack for gems (50, three times), drawn by the daily roll.
+		DrawnPack(5);
+		UIShopPackageItem pack = Live<UIShopPackageItem>(i => i.model?.templateID == 5);
 		Gems = 49;
 		pack.OnClick();
 		Assert.Contains("你的现金不足", TestGame.Show());
@@ -177,8 +183,7 @@ public class ShopJobTests
 	public void TimedPackEndsAndHandsOnToTheNext()
 	{
 		TestGame.StartPlayedGame();
-		ShopGiftManager.instance.testId = 5;
-		TestGame.Press("ShopGiftManager.TestAddGift");
+		DrawnPack(5);
 		ModelShopPackage pack = ShopGiftManager.instance.modelOther;
 		Assert.Equal(3600, pack.KeepSecond);
 		string start = TimeManager.nowTime.AddSeconds(-3590).Ticks.ToString();

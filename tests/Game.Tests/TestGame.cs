@@ -122,6 +122,12 @@ public static class TestGame
 		EngineHost.Frame();
 	}
 
+	public static void Click(string name)
+	{
+		Program.Click(name);
+		EngineHost.Frame();
+	}
+
 	public static string Show()
 	{
 		return Program.Show();
