@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Plays the Unity player's part: loads the first scene, runs frames, and takes typed commands
-/// (run N, wait S, background S, press Type.Method [arg], click Name, tap, hold S, show, quit) in place of the player's fingers and eyes.
+/// (run N, wait S, background S, press Type.Method [arg], click Name, type Name text, tap, hold S, show, quit) in place of the player's fingers and eyes.
 /// </summary>
 public static class Program
 {
@@ -37,6 +37,7 @@ public static class Program
 				case "hold": EngineHost.Hold(float.Parse(words[1], CultureInfo.InvariantCulture)); EngineHost.Frame(); break;
 				case "press": Press(words[1], words.Length > 2 ? words[2] : null); EngineHost.Frame(); break;
 				case "click": Click(words[1]); EngineHost.Frame(); break;
+				case "type": Type(words[1], words.Length > 2 ? words[2] : ""); EngineHost.Frame(); break;
 				case "show": Console.Write(Show()); break;
 				case "quit": EngineHost.Quit(); return;
 				default: Console.WriteLine("unknown command: " + words[0]); break;
@@ -97,6 +98,19 @@ public static class Program
 			return;
 		}
 		Run(b.onClick.Invoke);
+	}
+
+	/// <summary>Types the text into the input field whose object path ends with the name and ends the edit, unless hidden.</summary>
+	public static void Type(string name, string text)
+	{
+		InputField f = (InputField)Pick(EngineHost.FindObjects(typeof(InputField)), name);
+		if (f == null || !f.gameObject.activeInHierarchy)
+		{
+			Console.WriteLine("nothing to type in: " + name);
+			return;
+		}
+		f.text = text;
+		Run(() => f.onEndEdit.Invoke(text));
 	}
 
 	/// <summary>Of the components whose path ends with the name (any when null), the one at its place (Name#N, from 1) among them, active ones first.</summary>

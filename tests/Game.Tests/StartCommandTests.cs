@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The start's fingers: press reaches what a button would, click, hold, pointer positions, places among one path.</summary>
+public class StartCommandTests
+{
+	/// <summary>What the start prints while the action runs.</summary>
+	static string Said(Action action)
+	{
+		TextWriter was = Console.Out;
+		StringWriter said = new StringWriter();
+		Console.SetOut(said);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(was);
+		}
+		return said.ToString();
+	}
+
+	[Fact]
+	public void PressReachesNeitherHiddenNorPrivateHandlersAndReportsBadArguments()
+	{
+		TestGame.StartPlayedGame();
+		int gems = HeroData.instance.Diamond;
+		Assert.Contains("nothing to press", Said(() => TestGame.Press("ShopManager.BuyShopItemSuccess")));
+		Assert.Contains("nothing pressed", Said(() => TestGame.Press("UIShopMonthCardCtrl.BtnTake")));
+		Assert.Contains("bad argument", Said(() => TestGame.Press("ShopUnityListener.ProcessPurchase", "x")));
+		TestGame.Click("goBuy/btnBuy");
+		Assert.Contains("购买失败：PaymentDeclined", TestGame.Show());
+		Assert.Equal(gems, HeroData.instance.Diamond);
+		// The overload the argument converts to: the mail tool's text one, whose own parse fails.
+		TestGame.Load("ServerEditor");
+		TestGame.Press("UIServerEditorCtrl.SetMailDiamond", "abc");
+		Assert.Equal(1, EngineHost.errorCount);
+	}
+
+	[Fact]
+	public void OneOfSeveralObjectsOfOnePathIsPickedByItsPlace()
+	{
+		TestGame.StartPlayedGame();
+		TestGame.Press("prbBoxItem(Clone)#3:UIShopBoxItem.OnClick");
+		Assert.Contains("pnlShopBox/txtLeftBtn: 300", TestGame.Show());
+	}
+
+	[Fact]
+	public void HoldingTheBackgroundAttacksAgainAndAgain()
+	{
+		TestGame.StartPlayedGame();
+		EngineHost.Hold(2);
+		EngineHost.Frame();
+		Assert.True(StatisticsData.instance.GetInt(E_Statistic.TapCount) > 5);
+		Assert.False(InputListener.isLongTap);
+	}
+
+	static void RunToBeat(int beat)
+	{
+		for (int i = 0; i < 3000 && RhythmManager.instance.curSample < 88200 + (beat - 1) * 22050 - 1500; i++)
+		{
+			EngineHost.Frame();
+		}
+	}
+
+	static string At(Vector3 p)
+	{
+		return FormattableString.Invariant($"{p.x},{p.y}");
+	}
+
+	[Fact]
+	public void SwipeAndJoinPromptsAreGradedFromPointerPositions()
+	{
+		TestGame.StartPlayedGame();
+		for (int i = 0; i < 3; i++)
+		{
+			ModelRole m = RoleData.instance.GetRole(110001 + i);
+			RoleData.instance.AddRoleCount(m, 1);
+			PVPPlayerManager.instance.ReplaceRole(m, i);
+		}
+		RoleActionData.instance.AddAction(130001);
+		PVPPlayerManager.instance.ReplaceAction(StaticRoleDance.Instance().GetModel(130001), 0);
+		PVPData.instance.AddNewMusicIds(new[] { 142001 });
+		TestGame.Press("UIPopupCtrl.ShowPvpPanel");
+		TestGame.Press("UIPvpPanel.BtnFightDancer");
+		EngineHost.RunSeconds(1);
+		TestGame.Press("UIPVPFindEnemy.ToPvp");
+		// Song 142001: the swipe section from beat 17 shows four prompts, hit on beats 21-24; the
+		// one with an arrow is swiped along it on its beat, when it is the first still on screen.
+		RunToBeat(21);
+		UIQteSwipeObj swipe = EngineHost.FindObjects(typeof(UIQteSwipeObj)).Cast<UIQteSwipeObj>().First(o => o.gameObject.activeSelf && o.isSwipe);
+		RunToBeat(21 + swipe.showIndex - 17);
+		Transform arrow = swipe.GetComponentsInChildren<Transform>(true).First(t => t.name == "trsRotate");
+		TestGame.Press("UIQteSwipeObj.OnDragStart", At(swipe.transform.position));
+		TestGame.Press("UIQteSwipeObj.OnDrag", At(swipe.transform.position + arrow.up * 150));
+		Assert.Contains("ComboLevel/text: Perfect", TestGame.Show());
+		// The join section's first chain: pressed on beat 29, dragged to its end on beat 30.
+		RunToBeat(29);
+		UIQteJoinObj join = TestGame.Find<UIQteJoinObj>();
+		TestGame.Press("UIQteJoinObj.OnPress", At(join.startPos));
+		RunToBeat(30);
+		int combo = ComboManager.instance.curCombo;
+		TestGame.Press("UIQteJoinObj.OnDrag", At(join.endPos));
+		Assert.Equal(combo + 1, ComboManager.instance.curCombo);
+		Assert.Contains("ComboLevel/text: Perfect", TestGame.Show());
+	}
+}
