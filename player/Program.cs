@@ -37,7 +37,7 @@ public static class Program
 				case "hold": EngineHost.Hold(float.Parse(words[1], CultureInfo.InvariantCulture)); EngineHost.Frame(); break;
 				case "press": Press(words[1], words.Length > 2 ? words[2] : null); EngineHost.Frame(); break;
 				case "click": Click(words[1]); EngineHost.Frame(); break;
-				case "type": Type(words[1], words.Length > 2 ? words[2] : ""); EngineHost.Frame(); break;
+				case "type": TypeIn(words[1], words.Length > 2 ? words[2] : ""); EngineHost.Frame(); break;
 				case "show": Console.Write(Show()); break;
 				case "quit": EngineHost.Quit(); return;
 				default: Console.WriteLine("unknown command: " + words[0]); break;
@@ -101,7 +101,7 @@ public static class Program
 	}
 
 	/// <summary>Types the text into the input field whose object path ends with the name and ends the edit, unless hidden.</summary>
-	public static void Type(string name, string text)
+	public static void TypeIn(string name, string text)
 	{
 		InputField f = (InputField)Pick(EngineHost.FindObjects(typeof(InputField)), name);
 		if (f == null || !f.gameObject.activeInHierarchy)
@@ -116,9 +116,11 @@ public static class Program
 	/// <summary>Of the components whose path ends with the name (any when null), the one at its place (Name#N, from 1) among them, active ones first.</summary>
 	static Component Pick(System.Collections.Generic.List<Component> found, string name)
 	{
-		int hash = name == null ? -1 : name.LastIndexOf('#');
-		int place = hash < 0 || !int.TryParse(name.Substring(hash + 1), out place) ? 1 : place;
-		name = hash < 0 ? name : name.Substring(0, hash);
+		int place = 1, hash = name == null ? -1 : name.LastIndexOf('#');
+		if (hash >= 0 && int.TryParse(name.Substring(hash + 1), out place))
+		{
+			name = name.Substring(0, hash);
+		}
 		return found.Where(o => name == null || Path(o.transform).EndsWith(name))
 			.OrderByDescending(o => o.gameObject.activeInHierarchy).ElementAtOrDefault(place - 1);
 	}
@@ -151,7 +153,7 @@ public static class Program
 			}
 			return System.Convert.ChangeType(arg, t, CultureInfo.InvariantCulture);
 		}
-		catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException || e is OverflowException || e is IndexOutOfRangeException)
+		catch (SystemException)
 		{
 			return null;
 		}
