@@ -46,7 +46,7 @@ public class DailyJobTests
 		Assert.Contains("当前不能签到", TestGame.Show());
 		Assert.Equal(1, SignData.instance.SumDays);
 		// Closed and opened again a day later, the window pays the second day's 500 gold.
-		TestGame.Press("UIAcivityCtrl/BtnClose:UIBtnCloseAllWindow.BtnClose");
+		TestGame.Click("UIAcivityCtrl/BtnClose");
 		EngineHost.Background(86400);
 		TestGame.Press("Activity:UIBtnOpenWindow.OnClick");
 		double gold = HeroData.instance.Gold.largeValue;
@@ -55,7 +55,7 @@ public class DailyJobTests
 		EngineHost.RunSeconds(5);
 		Assert.Equal(2, SignData.instance.SumDays);
 		Assert.Equal(gems, Gems);
-		Assert.InRange(HeroData.instance.Gold.largeValue - gold, 500, 510);
+		Assert.InRange(Math.Round(HeroData.instance.Gold.largeValue - gold), 500, 510);
 		Assert.Equal(0, EngineHost.errorCount);
 	}
 

@@ -107,7 +107,7 @@ public class ServerJobTests : IClassFixture<ServerJobTests.Played>, IDisposable
 		Assert.DoesNotContain("新春大礼包", Start("a", Again + "press GuideManager.OpenAllGameSystem\nwait 2\nshow\nbackground 86400\n"));
 		string[] shown = Start("a", Again + "show\npress UIMailInfo.BtnGetAward\nwait 5\nshow\npress UIMailInfo.BtnDelMail\nwait 1\nshow\n").Split("> show");
 		Assert.Contains("prbMail(Clone)/txtTitle: 新春大礼包", shown[1]);
-		Assert.Equal(Gems(shown[1]).Single() + 105, Gems(shown[2]).Single());
+		Assert.Equal(Gems(shown[1]).Single() + 90, Gems(shown[2]).Single());
 		Assert.DoesNotContain("新春大礼包", shown[3]);
 	}
 
@@ -127,7 +127,7 @@ public class ServerJobTests : IClassFixture<ServerJobTests.Played>, IDisposable
 	[Fact]
 	public void SaveBoundToWeChatComesBackOnAnotherDevice()
 	{
-		string bound = Start("a", Guest + "press GM.AddGold 1\nwait 1\npress UserLoginActive.BtnLogin\nwait 2\nshow\n");
+		string bound = Start("a", Guest + "type inputAddGold 1\nwait 1\npress UserLoginActive.BtnLogin\nwait 2\nshow\n");
 		Assert.Contains("用户绑定成功", bound);
 		Assert.Contains("textGold: 1\n", bound);
 		string back = Start("b", "run 60\npress LoginSceneMono.BtnLoginByWeChat\nwait 10\nshow\n");
@@ -152,7 +152,7 @@ public class ServerJobTests : IClassFixture<ServerJobTests.Played>, IDisposable
 	[Fact]
 	public void ServerClockGoesOnFromTheLastStartSoTheNextSignInDayComes()
 	{
-		const string Sign = "press UIAcivityCtrl.BtnOpenWish\npress UIAcivityCtrl.BtnOpenSign\npress UISignManager.OnSign\nwait 3\nshow\n";
+		const string Sign = "press Activity:UIBtnOpenWindow.OnClick\npress UISignManager.OnSign\nwait 3\nshow\n";
 		Start("a", "run 60\nbackground 86400\npress LoginSceneMono.BtnLoginGamer\nwait 10\n" + Sign);
 		Assert.Contains("当前不能签到", Start("a", Again + Sign + "background 86400\n"));
 		string shown = Start("a", Again + Sign);

@@ -42,11 +42,15 @@ public static class TestGame
 		ForgetStores();
 		LeanCloud.AVObject.ClearAll();
 		UnityEngine.Random.InitState(1);
-		// What the last run left in the game's statics: the server records and an open dialog.
+		// What the last run left in the game's statics: the server records and the open dialogs and panels.
 		AV_Manager.curPlayerObj = null;
 		UserDataManager.curPlayerObj = null;
 		UIGuideDialogCtrl.isShowing = false;
 		UITipPvpLvUpPanel.isShowing = false;
+		UIOfflinePanel.IsShowing = false;
+		UIBuildAwardPanel.IsShowing = false;
+		typeof(UITipManager).GetProperty("HasPanel").SetValue(null, false);
+		typeof(UITopInfoCtrl).GetProperty("HasPanel").SetValue(null, false);
 	}
 
 	/// <summary>
