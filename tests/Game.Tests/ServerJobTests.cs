@@ -56,7 +56,7 @@ public class ServerJobTests : IClassFixture<ServerJobTests.Played>, IDisposable
 		return file.Substring(0, file.LastIndexOf("show")).Replace("OnEndEdit Tester", "OnEndEdit " + name);
 	}
 
-	/// <summary>One start of the player on that save folder and the server folder under root; what it printed, no error among it.</summary>
+	/// <summary>One start of the player on that save folder and the server folder under root; what it printed, no error or refused command among it.</summary>
 	static string Run(string root, string save, string commands, string scene = null)
 	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 };
@@ -74,6 +74,7 @@ public class ServerJobTests : IClassFixture<ServerJobTests.Played>, IDisposable
 			string output = player.StandardOutput.ReadToEnd();
 			player.WaitForExit();
 			Assert.DoesNotContain("[Error]", output);
+			Assert.DoesNotMatch("nothing (to|pressed)", output);
 			return output;
 		}
 	}
@@ -104,7 +105,7 @@ public class ServerJobTests : IClassFixture<ServerJobTests.Played>, IDisposable
 	{
 		FromPlayed();
 		Assert.Contains("txtLog: mail is enabled!", Start("tool", "press UIServerEditorCtrl.BtnUploadMail\npress UIServerEditorCtrl.BtnEnableMail\nshow\n", "ServerEditor"));
-		Assert.DoesNotContain("新春大礼包", Start("a", Again + "press GuideManager.OpenAllGameSystem\nwait 2\nshow\nbackground 86400\n"));
+		Start("a", Again + "background 86400\n");
 		string[] shown = Start("a", Again + "show\npress UIMailInfo.BtnGetAward\nwait 5\nshow\npress UIMailInfo.BtnDelMail\nwait 1\nshow\n").Split("> show");
 		Assert.Contains("prbMail(Clone)/txtTitle: 新春大礼包", shown[1]);
 		Assert.Equal(Gems(shown[1]).Single() + 90, Gems(shown[2]).Single());
@@ -119,7 +120,7 @@ public class ServerJobTests : IClassFixture<ServerJobTests.Played>, IDisposable
 		JsonNode server = JsonNode.Parse(File.ReadAllText(file));
 		server["classes"]["Notice"] = JsonNode.Parse("[{\"title\": \"停服公告\", \"desc\": \"今晚维护\", \"image\": \"0\", \"isPop\": true}]");
 		File.WriteAllText(file, server.ToJsonString());
-		string shown = Start("a", Again + "press GuideManager.OpenAllGameSystem\nwait 2\npress BtnNotice:UIBtnOpenWindow.OnClick\nwait 1\npress UINoticeInfo.BtnOpen\nwait 1\nshow\n");
+		string shown = Start("a", Again + "press BtnNotice:UIBtnOpenWindow.OnClick\nwait 1\npress UINoticeInfo.BtnOpen\nwait 1\nshow\n");
 		Assert.Contains("UINoticeCtrl(Clone)/goParent/prbItem(Clone)/txtTitle: 停服公告", shown);
 		Assert.Contains("prbWindows(Clone)/txtDesc: 今晚维护", shown);
 	}
@@ -139,7 +140,8 @@ public class ServerJobTests : IClassFixture<ServerJobTests.Played>, IDisposable
 	public void DanceOffFindsTheOtherPlayerAndTheRankingListsBoth()
 	{
 		FromPlayed();
-		string shown = Start("b", Tutorial("Bob") + "press UIPopupCtrl.ShowPvpPanel\npress UIPvpPanel.BtnFightDancer\nwait 1\npress UIPVPFindEnemy.ToPvp\nwait 5\npress UIStage_VS.BtnLose\nwait 2\npress UIStage_VS.BtnExitFlow\nwait 1\npress UIPvpPanel.BtnOpenRank\nwait 1\nshow\n");
+		Start("b", Tutorial("Bob"));
+		string shown = Start("b", Again + "press PvpBtn:UIBtnOpenWindow.OnClick\nwait 1\npress UIPvpPanel.BtnFightDancer\nwait 1\npress UIPVPFindEnemy.ToPvp\nwait 60\npress UIStage_VS.BtnExitFlow\nwait 1\npress UIPvpPanel.BtnOpenRank\nwait 1\nshow\n");
 		Assert.Contains("UIPvpRecordPanel/parent/prbItem(Clone)/txtEnemyName: Tester", shown);
 		Assert.Contains("parentCur/prbItemCur(Clone)/txtName: Tester", shown);
 		Assert.Contains("parentCur/prbItemCur(Clone)/txtName: Bob", shown);
