@@ -31,6 +31,7 @@ public class StartCommandTests
 		int gems = HeroData.instance.Diamond;
 		Assert.Contains("nothing to press", Said(() => TestGame.Press("ShopManager.BuyShopItemSuccess")));
 		Assert.Contains("nothing pressed", Said(() => TestGame.Press("UIShopMonthCardCtrl.BtnTake")));
+		Assert.Contains("nothing pressed", Said(() => TestGame.Press("QTEManager.OnClick")));
 		Assert.Contains("bad argument", Said(() => TestGame.Press("ShopUnityListener.ProcessPurchase", "x")));
 		TestGame.Click("goBuy/btnBuy");
 		Assert.Contains("购买失败：PaymentDeclined", TestGame.Show());
