@@ -258,14 +258,14 @@ public class PvpExtrasJobTests : IDisposable
 		Climb(1);
 		TestGame.Press("Activity:UIBtnOpenWindow.OnClick");
 		TestGame.Press("UIAcivityCtrl.BtnOpenPvpStep");
-		UIA_PvpStepItem stage18 = (UIA_PvpStepItem)EngineHost.FindObjects(typeof(UIA_PvpStepItem)).FindAll(c => c.gameObject.activeInHierarchy)[1];
-		stage18.BtnGet();
+		// The second row, stage 18, picked by its place among the rows of one path.
+		TestGame.Press("prbItem(Clone)#2:UIA_PvpStepItem.BtnGet");
 		Assert.Equal("未到达段位", Toast());
 		// A week after the record was made the activity is over: stages climbed then no longer count.
 		ServerTimeAfter(TimeSpan.FromDays(8));
 		Climb(1);
 		int gems = HeroData.instance.Diamond;
-		stage18.BtnGet();
+		TestGame.Press("prbItem(Clone)#2:UIA_PvpStepItem.BtnGet");
 		Assert.Equal("活动已结束", Toast());
 		Assert.Equal(19, A_PvpStepData.instance.CurStep);
 		Assert.Equal(gems, HeroData.instance.Diamond);
