@@ -28,7 +28,9 @@ public class DailyJobTests
 	{
 		SignData.instance.SumDays = days;
 		SignData.instance.SetData(ED_Sign.LastDate, TimeManager.nowTime.AddDays(-1).Date.Ticks.ToString());
-		UISignManager.instance.Refresh();
+		// The window shows the new state once closed and opened again.
+		TestGame.Click("UIAcivityCtrl/BtnClose");
+		TestGame.Press("Activity:UIBtnOpenWindow.OnClick");
 	}
 
 	[Fact]

@@ -381,7 +381,7 @@ public class RhythmPvpJobTests
 		GameObject reroll = Child(UIBoxContentPanel.instance, "goRerollByFree_Step");
 		Assert.True(reroll.activeInHierarchy);
 		string wealth = Wealth();
-		TestGame.Press("UIBoxContentPanel.BtnRollByFreeOrStep");
+		TestGame.Click("goRerollByFree_Step/BtnReroll");
 		EngineHost.RunFrames(2);
 		Assert.NotEqual(wealth, Wealth());
 		Assert.False(reroll.activeInHierarchy);
