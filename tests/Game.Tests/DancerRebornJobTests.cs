@@ -91,7 +91,7 @@ public class DancerRebornJobTests
 		// Nobody works the floor yet: the first card is the one picked.
 		TestGame.Press("UIRoleList.BtnOffOnWork");
 		Assert.Same(cards[0].model, Worker(0));
-		cards[1].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		TestGame.Click("goParent/" + cards[1].name);
 		TestGame.Press("UIRoleList.BtnOffOnWork");
 		Assert.Same(cards[1].model, Worker(0));
 		Assert.Equal(-1, cards[0].model.attribution);
@@ -271,7 +271,7 @@ public class DancerRebornJobTests
 		// The entry button, on screen while the award waits, opens the popup again.
 		GameObject entry = TestGame.Find<UIOfflinePanelCheck>().target;
 		Assert.True(entry.activeSelf);
-		entry.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		TestGame.Click("UIOfflinePanelCheck/BtnOffline");
 		double gold = HeroData.instance.Gold.GetDouble();
 		TestGame.Press("UIOfflinePanel.BtnGet");
 		EngineHost.RunSeconds(3);
