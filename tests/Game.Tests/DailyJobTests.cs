@@ -99,10 +99,10 @@ public class DailyJobTests
 		Assert.Equal(6, MissionManager.instance.missions[0].id);
 		Assert.Contains("升级楼层5次", TestGame.Show());
 		UIMissionItem row = Live<UIMissionItem>(r => r.name.StartsWith("mission_34"));
-		row.SendMessage("BtnEvent");
+		TestGame.Click(row.name + "/btnReplace");
 		Assert.Contains("请先完成当前新手任务", TestGame.Show());
 		MissionData.instance.SetData(E_MissionData.MissionGuideIndex, 6);
-		row.SendMessage("BtnEvent");
+		Program.Click(row.name + "/btnReplace");
 		Assert.Equal(34, MissionManager.instance.missions[1].id);
 		EngineHost.RunFrames(2);
 		Assert.DoesNotContain(MissionManager.instance.missions[1].id, new[] { 0, 34, 6, 19 });

@@ -264,7 +264,7 @@ public class ShopJobTests
 		TestGame.Press("UIDropBoxItem.BtnOpenFreeBoxByStorePanel");
 		int cards = Cards;
 		GameObject overlay = TestGame.Find<UIAdSafeCtrl>().transform.GetChild(0).gameObject;
-		UIBoxContentPanel.instance.BtnRollByFreeOrStep();
+		Program.Click("goRerollByFree_Step/BtnReroll");
 		Assert.True(overlay.activeSelf);
 		Assert.Equal(cards, Cards);
 		EngineHost.RunFrames(2);
