@@ -236,7 +236,7 @@ public class MetaJobTests
 		Assert.False(TestGame.Find<UISettingPanel>().gameObject.activeSelf);
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("RhythmVolume", 1));
 		Assert.Equal(0.25f, PlayerPrefs.GetFloat("MusicVolume", 1));
-		Assert.Contains("QQ stand-in: opened group dance_club_players", Log(() => TestGame.Press("UISettingPanel.BtnAddQQ")));
+		Assert.Contains("QQ stand-in: opened group dance_club_players", TestGame.Said(() => TestGame.Press("UISettingPanel.BtnAddQQ")));
 		Assert.DoesNotContain("未安装手机QQ", TestGame.Show());
 		Assert.Equal(1, PlayerPrefs.GetInt("joinQQGroup", 0));
 		RhythmManager.volume = 1;
@@ -312,23 +312,6 @@ public class MetaJobTests
 		Assert.Equal(1, LevelData.GetLevelNum());
 	}
 
-	/// <summary>The log lines written while the action runs.</summary>
-	static string Log(Action action)
-	{
-		System.IO.TextWriter console = Console.Out;
-		System.IO.StringWriter log = new System.IO.StringWriter();
-		Console.SetOut(log);
-		try
-		{
-			action();
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		return log.ToString();
-	}
-
 	[Fact]
 	public void MatchRewardSharedWithItsScreenshotIsPaidOnceMore()
 	{
@@ -341,7 +324,7 @@ public class MetaJobTests
 		int gems = Gems;
 		TestGame.Press("UIPvpMatchDropCtrl.BtnShare");
 		Assert.Contains("舞段15宝箱", TestGame.Show());
-		string shared = Log(() => TestGame.Press("UIShareCtrl.BtnShare"));
+		string shared = TestGame.Said(() => TestGame.Press("UIShareCtrl.BtnShare"));
 		Assert.Contains("share \"青春尬舞院周赛信封\": 舞段15宝箱 (" + Application.persistentDataPath + "/Share.png)", shared);
 		Assert.True(System.IO.File.Exists(Application.persistentDataPath + "/Share.png"));
 		Assert.Equal(gems + boxGems, Gems);
@@ -353,7 +336,7 @@ public class MetaJobTests
 	public void RateButtonAsksForAReview()
 	{
 		TestGame.StartGame();
-		string log = Log(() => TestGame.Press("UIBtnRateGame.OnClick"));
+		string log = TestGame.Said(() => TestGame.Press("UIBtnRateGame.OnClick"));
 		Assert.Contains("StoreReview stand-in: review dialog requested", log);
 		Assert.Contains("点击了评论", log);
 		Assert.Equal(0, EngineHost.errorCount);

@@ -21,7 +21,7 @@ public class RhythmPvpJobTests
 	}
 
 	/// <summary>A played save with three dancers and the first dance card on stage.</summary>
-	static void StartWithLineUp()
+	internal static void StartWithLineUp()
 	{
 		StartPlayed();
 		for (int i = 0; i < 3; i++)

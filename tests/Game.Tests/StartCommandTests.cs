@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,32 +6,15 @@ using Xunit;
 /// <summary>The start's fingers: press reaches what a button would, click, hold, pointer positions, places among one path.</summary>
 public class StartCommandTests
 {
-	/// <summary>What the start prints while the action runs.</summary>
-	static string Said(Action action)
-	{
-		TextWriter was = Console.Out;
-		StringWriter said = new StringWriter();
-		Console.SetOut(said);
-		try
-		{
-			action();
-		}
-		finally
-		{
-			Console.SetOut(was);
-		}
-		return said.ToString();
-	}
-
 	[Fact]
 	public void PressReachesNeitherHiddenNorPrivateHandlersAndReportsBadArguments()
 	{
 		TestGame.StartPlayedGame();
 		int gems = HeroData.instance.Diamond;
-		Assert.Contains("nothing to press", Said(() => TestGame.Press("ShopManager.BuyShopItemSuccess")));
-		Assert.Contains("nothing pressed", Said(() => TestGame.Press("UIShopMonthCardCtrl.BtnTake")));
-		Assert.Contains("nothing pressed", Said(() => TestGame.Press("QTEManager.OnClick")));
-		Assert.Contains("bad argument", Said(() => TestGame.Press("ShopUnityListener.ProcessPurchase", "x")));
+		Assert.Contains("nothing to press", TestGame.Said(() => TestGame.Press("ShopManager.BuyShopItemSuccess")));
+		Assert.Contains("nothing pressed", TestGame.Said(() => TestGame.Press("UIShopMonthCardCtrl.BtnTake")));
+		Assert.Contains("nothing pressed", TestGame.Said(() => TestGame.Press("QTEManager.OnClick")));
+		Assert.Contains("bad argument", TestGame.Said(() => TestGame.Press("ShopUnityListener.ProcessPurchase", "x")));
 		TestGame.Click("goBuy/btnBuy");
 		Assert.Contains("购买失败：PaymentDeclined", TestGame.Show());
 		Assert.Equal(gems, HeroData.instance.Diamond);
@@ -76,15 +58,7 @@ public class StartCommandTests
 	[Fact]
 	public void SwipeAndJoinPromptsAreGradedFromPointerPositions()
 	{
-		TestGame.StartPlayedGame();
-		for (int i = 0; i < 3; i++)
-		{
-			ModelRole m = RoleData.instance.GetRole(110001 + i);
-			RoleData.instance.AddRoleCount(m, 1);
-			PVPPlayerManager.instance.ReplaceRole(m, i);
-		}
-		RoleActionData.instance.AddAction(130001);
-		PVPPlayerManager.instance.ReplaceAction(StaticRoleDance.Instance().GetModel(130001), 0);
+		RhythmPvpJobTests.StartWithLineUp();
 		PVPData.instance.AddNewMusicIds(new[] { 142001 });
 		TestGame.Press("UIPopupCtrl.ShowPvpPanel");
 		TestGame.Press("UIPvpPanel.BtnFightDancer");

@@ -137,6 +137,23 @@ public static class TestGame
 		EngineHost.Frame();
 	}
 
+	/// <summary>What the start prints (the log among it) while the action runs.</summary>
+	public static string Said(Action action)
+	{
+		TextWriter was = Console.Out;
+		StringWriter said = new StringWriter();
+		Console.SetOut(said);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(was);
+		}
+		return said.ToString();
+	}
+
 	public static string Show()
 	{
 		return Program.Show();
