@@ -33,19 +33,26 @@ public static class Program
 				continue;
 			}
 			Console.WriteLine("> " + line.Trim());
-			switch (words[0])
+			try
 			{
-				case "run": EngineHost.RunFrames(int.Parse(words[1])); break;
-				case "wait": EngineHost.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
-				case "background": EngineHost.Background(float.Parse(words[1], CultureInfo.InvariantCulture)); EngineHost.Frame(); break;
-				case "tap": EngineHost.Tap(); EngineHost.Frame(); break;
-				case "hold": EngineHost.Hold(float.Parse(words[1], CultureInfo.InvariantCulture)); EngineHost.Frame(); break;
-				case "press": Press(words[1], words.Length > 2 ? words[2] : null); EngineHost.Frame(); break;
-				case "click": Click(words[1]); EngineHost.Frame(); break;
-				case "type": TypeIn(words[1], words.Length > 2 ? words[2] : ""); EngineHost.Frame(); break;
-				case "show": Console.Write(Show()); break;
-				case "quit": EngineHost.Quit(); return;
-				default: Console.WriteLine("unknown command: " + words[0]); break;
+				switch (words[0])
+				{
+					case "run": EngineHost.RunFrames(int.Parse(words[1])); break;
+					case "wait": EngineHost.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+					case "background": EngineHost.Background(float.Parse(words[1], CultureInfo.InvariantCulture)); EngineHost.Frame(); break;
+					case "tap": EngineHost.Tap(); EngineHost.Frame(); break;
+					case "hold": EngineHost.Hold(float.Parse(words[1], CultureInfo.InvariantCulture)); EngineHost.Frame(); break;
+					case "press": Press(words[1], words.Length > 2 ? words[2] : null); EngineHost.Frame(); break;
+					case "click": Click(words[1]); EngineHost.Frame(); break;
+					case "type": TypeIn(words[1], words.Length > 2 ? words[2] : ""); EngineHost.Frame(); break;
+					case "show": Console.Write(Show()); break;
+					case "quit": EngineHost.Quit(); return;
+					default: Console.WriteLine("unknown command: " + words[0]); break;
+				}
+			}
+			catch (Exception e) when (e is FormatException || e is OverflowException || e is IndexOutOfRangeException)
+			{
+				Console.WriteLine("bad argument for " + words[0] + ": " + (words.Length > 1 ? words[1] : "none"));
 			}
 		}
 		EngineHost.Quit();
@@ -93,13 +100,13 @@ public static class Program
 		Console.WriteLine("bad argument for " + target + ": " + arg);
 	}
 
-	/// <summary>Clicks the button whose object path ends with the name (Name#2 for the second of that path), unless hidden.</summary>
+	/// <summary>Clicks the button whose object path ends with the name (Name#2 for the second of that path), unless hidden or off.</summary>
 	public static void Click(string name)
 	{
 		Button b = (Button)Pick(EngineHost.FindObjects(typeof(Button)), name);
-		if (b == null || !b.gameObject.activeInHierarchy)
+		if (b == null || !b.isActiveAndEnabled)
 		{
-			Console.WriteLine("nothing to click: " + name + (b == null ? "" : " is hidden"));
+			Console.WriteLine("nothing to click: " + name + (b == null ? "" : " is hidden or off"));
 			return;
 		}
 		Run(b.onClick.Invoke);
@@ -164,7 +171,11 @@ public static class Program
 		}
 	}
 
-	/// <summary>What the screen shows: every active text with its object path, a line each.</summary>
+	/// <summary>
+	/// What the screen shows: every active text with its object path, a line each; and, for the rhythm
+	/// prompts drawn as images, a swipe arrow's screen place and angle (degrees anticlockwise from up)
+	/// and a chain's start and ends on screen.
+	/// </summary>
 	public static string Show()
 	{
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
@@ -175,7 +186,22 @@ public static class Program
 				sb.AppendLine(Path(t.transform) + ": " + t.text);
 			}
 		}
+		foreach (UIQteSwipeObj o in EngineHost.FindObjects(typeof(UIQteSwipeObj)).Cast<UIQteSwipeObj>().Where(o => o.gameObject.activeInHierarchy && o.isSwipe))
+		{
+			Vector3 d = o.GetDir();
+			double angle = (Math.Atan2(-d.x, d.y) * 180 / Math.PI + 360) % 360;
+			sb.AppendLine(Path(o.transform) + ": arrow at " + At(o.transform.position) + FormattableString.Invariant($" angle {angle:0}"));
+		}
+		foreach (UIQteJoinObj o in EngineHost.FindObjects(typeof(UIQteJoinObj)).Cast<UIQteJoinObj>().Where(o => o.gameObject.activeInHierarchy && o.IsJoin))
+		{
+			sb.AppendLine(Path(o.transform) + ": chain " + string.Join(" -> ", new[] { o.parentStart, o.parentEnd, o.parentEnd2, o.parentEnd3 }.Where(t => t != null).Select(t => At(t.position))));
+		}
 		return sb.ToString();
+	}
+
+	static string At(Vector3 p)
+	{
+		return FormattableString.Invariant($"{p.x:0.#},{p.y:0.#}");
 	}
 
 	static string Path(Transform t)

@@ -755,13 +755,13 @@ public class DropBox_StepContent
     }
 
     /// <summary>
-    /// How many cards are left for the rarity roll after the guaranteed elite ones.
+    /// How many cards are left for the rarity roll after the guaranteed top and elite ones.
     /// </summary>
     public int needRareCount
     {
         get
         {
-            return sum - needCount;
+            return sum - needCount - needHighCount;
         }
     }
 

@@ -116,7 +116,7 @@ public class ShopGiftManager : Singleton<ShopGiftManager>
     void ShowNewOtherGift(int id)
     {
         modelOther = StaticShopPackage.Instance().GetModel(id);
-        ShowGift(modelOther);
+        modelOther.Init();
         int extraRoleId = 0;
         if (modelOther.modelRole != null)
         {
@@ -125,6 +125,8 @@ public class ShopGiftManager : Singleton<ShopGiftManager>
         // Saves the id and chosen role so that a restart shows the same offer.
         LocalString<ShopGiftData, ED_ShopGift>.instance.ShowOtherGift(id, extraRoleId);
         LocalString<ShopGiftData, ED_ShopGift>.instance.SaveData();
+        // Shown once its buys are reset, with the role chosen above.
+        ShowGift(modelOther, extraRoleId);
     }
 
     void OpenOtherGift(ModelShopPackage model)

@@ -131,7 +131,7 @@ public class BattleJobTests
 	public void FifthLevelBossOpensABoxThatAnAdRerolls()
 	{
 		TestGame.StartPlayedGame(1e9);
-		TestGame.Press("UIHeroLvPanel.Upgrade100");
+		TestGame.UpgradeHero100();
 		LevelData.instance.SetData(E_LevelData.CurLevel, 5);
 		UIBoxContentPanel box = UIBoxContentPanel.instance;
 		TapUntil(() => box.gameObject.activeSelf && Active(box, "goRerollByLevel"), 2000);
@@ -151,7 +151,7 @@ public class BattleJobTests
 	public void GuaranteedFifthLevelBoxIsShownAndPaidAtOnce()
 	{
 		TestGame.StartPlayedGame(1e9);
-		TestGame.Press("UIHeroLvPanel.Upgrade100");
+		TestGame.UpgradeHero100();
 		LevelData.instance.SetData(E_LevelData.CurLevel, 5);
 		// The roll lands on the last tier, the guaranteed box.
 		typeof(DropManager).GetField("bossBoxRare5", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(DropManager.instance, new float[] { 0, 0, 0, 100 });
@@ -231,10 +231,12 @@ public class BattleJobTests
 		TestGame.Press("UIBtnUpgradeHero.OnClick");
 		Assert.Contains("UIHeroLvPanel/txtLv: Lv.2", TestGame.Show());
 		Assert.Equal((gold - cost).ToString(), HeroData.instance.Gold.ToString());
-		TestGame.Press("UIHeroLvPanel.Upgrade10");
-		Assert.Equal(12, HeroData.instance.Level);
-		TestGame.Press("UIHeroLvPanel.Upgrade100");
-		Assert.Equal(12, HeroData.instance.Level);
+		// A second quick upgrade shows the x10 and x100 buttons.
+		TestGame.Press("UIBtnUpgradeHero.OnClick");
+		TestGame.Click("btn10");
+		Assert.Equal(13, HeroData.instance.Level);
+		TestGame.Click("btn100");
+		Assert.Equal(13, HeroData.instance.Level);
 		Assert.Contains("toastStr: 现金不足", TestGame.Show());
 	}
 
@@ -252,5 +254,6 @@ public class BattleJobTests
 		Assert.True(Active(button, "btn100"));
 		EngineHost.RunSeconds(2.2f);
 		Assert.False(Active(button, "btn100"));
+		Assert.Contains("btn10 is hidden", TestGame.Said(() => TestGame.Click("btn10")));
 	}
 }

@@ -168,7 +168,7 @@ public class LoginJobTests
 	public void TutorialEndsWithTheFirstFundingRoundAndTheFirstFloorCrisis()
 	{
 		TestGame.StartPlayedGame(1e9);
-		TestGame.Press("UIHeroLvPanel.Upgrade100");
+		TestGame.UpgradeHero100();
 		GuideData.instance.SetData(ED_Guide.CurBaseStep, (int)ED_Guide.Reborn);
 		GuideData.instance.SetData(ED_Guide.PopQte, 1);
 		TestGame.Load("Game");

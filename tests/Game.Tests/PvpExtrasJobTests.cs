@@ -318,10 +318,16 @@ public class PvpExtrasJobTests : IDisposable
 	{
 		Start();
 		OpenHandBook();
-		TestGame.Press("UIHandBookGroup.BtnAction", "0");
-		Assert.Equal("未解锁此动作", Toast());
+		// Every style has two moves, and each move button answers.
+		for (int i = 1; i <= HandBookManager.instance.grpHandBook.Count * 2; i++)
+		{
+			TestGame.Find<Toast>().toastStr.text = "";
+			TestGame.Click("btnAction" + (1 - i % 2) + "#" + (i + 1) / 2);
+			Assert.Equal("未解锁此动作", Toast());
+		}
+		Assert.Equal(0, EngineHost.errorCount);
 		RoleActionData.instance.AddAction(130001);
-		TestGame.Press("UIHandBookGroup.BtnAction", "0");
+		TestGame.Click("btnAction0");
 		TestGame.Press("UIHandBookPanel.BtnDetail");
 		Assert.Contains("UITopInfoCtrl/parentPanel/item_130001/txtName: 流行舞步1", TestGame.Show());
 	}

@@ -377,7 +377,7 @@ public class RhythmPvpJobTests
 		Assert.Single(flowers.GetComponentsInChildren<Image>());
 		// Once the gather animation has ended, the popup hands over to the box, whose reroll an ad pays once.
 		EngineHost.RunSeconds(2);
-		TestGame.Press("UIPVPAwardPopPanel.OnClick");
+		TestGame.Click("UIPVPAwardPopPanel(Clone)/button");
 		GameObject reroll = Child(UIBoxContentPanel.instance, "goRerollByFree_Step");
 		Assert.True(reroll.activeInHierarchy);
 		string wealth = Wealth();
@@ -385,6 +385,11 @@ public class RhythmPvpJobTests
 		EngineHost.RunFrames(2);
 		Assert.NotEqual(wealth, Wealth());
 		Assert.False(reroll.activeInHierarchy);
+		// With the box taken, the PVP window's own rank card shows the new stage.
+		TestGame.Press("UIBoxContentPanel.BtnClose");
+		TestGame.Press("UIPopupCtrl.ShowPvpPanel");
+		TestGame.Press("UIPvpPanel.BtnShowAwardInfo");
+		Assert.Contains("uiAwardItem/txtStage: 19", TestGame.Show());
 		Assert.Equal(0, EngineHost.errorCount);
 	}
 

@@ -97,6 +97,12 @@ public class ShopJobTests
 		Assert.Contains("小红花不够", TestGame.Show());
 		Assert.Equal(6, Cards);
 		Assert.Equal(29, Gems);
+		// The 300-gem box pays as many cards as its tile shows, its guaranteed top cards among them.
+		Gems = 1000;
+		Assert.Contains("prbBoxItem(Clone)/txtPrice: 300\nCanvas/UIShopCtrl/parentBox/prbBoxItem(Clone)/txtSumCount: x16", TestGame.Show());
+		TestGame.Press("prbBoxItem(Clone)#3:UIShopBoxItem.OnClick");
+		TestGame.Press("UITipManager.BtnLeft");
+		Assert.Equal(6 + 16, Cards);
 	}
 
 	[Fact]
@@ -104,7 +110,7 @@ public class ShopJobTests
 	{
 		DropBox_StepContent content = new DropBox_StepContent("16,3,1|2,6", true);
 		Assert.Equal(new[] { 16, 3, 1, 2, 6 }, new[] { content.sum, content.needCount, content.needHighCount, content.q1Max, content.q2Max });
-		Assert.Equal(13, content.needRareCount);
+		Assert.Equal(12, content.needRareCount);
 		content = new DropBox_StepContent("6,0|0,2", true);
 		Assert.Equal(0, content.needHighCount);
 	}
@@ -191,12 +197,18 @@ public class ShopJobTests
 		Assert.InRange(pack.GetHasTime(start), 1, 10);
 		EngineHost.RunSeconds(2);
 		Assert.Equal(5, ShopGiftManager.instance.modelOther.templateID);
+		// Bought once; the next pack shows its own full buys.
+		Gems = 200;
+		TestGame.Press("gift1:UIShopPackageItem.OnClick");
+		TestGame.Press("UITipManager.BtnLeft");
+		Assert.Contains("gift1/txtButCount: 2/3", TestGame.Show());
 		start = TimeManager.nowTime.AddSeconds(-3601).Ticks.ToString();
 		ShopGiftData.instance.SetData(ED_ShopGift.OtherStartTime, start);
 		EngineHost.RunSeconds(2);
 		Assert.Equal(6, ShopGiftManager.instance.modelOther.templateID);
 		Assert.Equal(TimeManager.GetDateTime(start).AddSeconds(3600).Ticks.ToString(), ShopGiftData.instance.GetData(ED_ShopGift.RefreshTimeId5));
 		Assert.False(pack.CanRefresh);
+		Assert.Contains("gift1/txtButCount: 1/1", TestGame.Show());
 	}
 
 	[Fact]

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -50,9 +52,16 @@ public class StartCommandTests
 		}
 	}
 
-	static string At(Vector3 p)
+	static string At(double x, double y)
 	{
-		return FormattableString.Invariant($"{p.x},{p.y}");
+		return FormattableString.Invariant($"{x},{y}");
+	}
+
+	/// <summary>The numbers of the first line of the screen that holds the words.</summary>
+	static float[] Numbers(string screen, string words)
+	{
+		string line = screen.Split('\n').First(l => l.Contains(words));
+		return Regex.Matches(line.Substring(line.IndexOf(words)), @"-?[\d.]+").Select(m => float.Parse(m.Value, CultureInfo.InvariantCulture)).ToArray();
 	}
 
 	[Fact]
@@ -65,21 +74,24 @@ public class StartCommandTests
 		EngineHost.RunSeconds(1);
 		TestGame.Press("UIPVPFindEnemy.ToPvp");
 		// Song 142001: the swipe section from beat 17 shows four prompts, hit on beats 21-24; the
-		// one with an arrow is swiped along it on its beat, when it is the first still on screen.
+		// one with an arrow is swiped along it on its beat, when it is the first still on screen,
+		// aimed from what show prints of it: its place and its angle anticlockwise from up.
 		RunToBeat(21);
 		UIQteSwipeObj swipe = EngineHost.FindObjects(typeof(UIQteSwipeObj)).Cast<UIQteSwipeObj>().First(o => o.gameObject.activeSelf && o.isSwipe);
+		float[] arrow = Numbers(TestGame.Show(), "arrow at ");
 		RunToBeat(21 + swipe.showIndex - 17);
-		Transform arrow = swipe.GetComponentsInChildren<Transform>(true).First(t => t.name == "trsRotate");
-		TestGame.Press("UIQteSwipeObj.OnDragStart", At(swipe.transform.position));
-		TestGame.Press("UIQteSwipeObj.OnDrag", At(swipe.transform.position + arrow.up * 150));
+		double angle = arrow[2] * Math.PI / 180;
+		TestGame.Press("UIQteSwipeObj.OnDragStart", At(arrow[0], arrow[1]));
+		TestGame.Press("UIQteSwipeObj.OnDrag", At(arrow[0] - 150 * Math.Sin(angle), arrow[1] + 150 * Math.Cos(angle)));
 		Assert.Contains("ComboLevel/text: Perfect", TestGame.Show());
-		// The join section's first chain: pressed on beat 29, dragged to its end on beat 30.
+		// The join section's first chain, as show prints it: pressed at its start on beat 29,
+		// dragged to its end on beat 30.
 		RunToBeat(29);
-		UIQteJoinObj join = TestGame.Find<UIQteJoinObj>();
-		TestGame.Press("UIQteJoinObj.OnPress", At(join.startPos));
+		float[] chain = Numbers(TestGame.Show(), "chain ");
+		TestGame.Press("UIQteJoinObj.OnPress", At(chain[0], chain[1]));
 		RunToBeat(30);
 		int combo = ComboManager.instance.curCombo;
-		TestGame.Press("UIQteJoinObj.OnDrag", At(join.endPos));
+		TestGame.Press("UIQteJoinObj.OnDrag", At(chain[2], chain[3]));
 		Assert.Equal(combo + 1, ComboManager.instance.curCombo);
 		Assert.Contains("ComboLevel/text: Perfect", TestGame.Show());
 	}

@@ -137,6 +137,14 @@ public static class TestGame
 		EngineHost.Frame();
 	}
 
+	/// <summary>A hundred hero levels through the x100 button that two quick upgrades show.</summary>
+	public static void UpgradeHero100()
+	{
+		Press("UIBtnUpgradeHero.OnClick");
+		Press("UIBtnUpgradeHero.OnClick");
+		Click("btn100");
+	}
+
 	/// <summary>What the start prints (the log among it) while the action runs.</summary>
 	public static string Said(Action action)
 	{
