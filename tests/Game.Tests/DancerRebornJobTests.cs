@@ -252,6 +252,25 @@ public class DancerRebornJobTests
 		Assert.Equal(0, EngineHost.errorCount);
 	}
 
+	[Fact]
+	public void MilkWheelSpinsForEachAdInOneSession()
+	{
+		TestGame.StartPlayedGame();
+		for (int spin = 0; spin < 2; spin++)
+		{
+			TestGame.Click("BtnWheel");
+			TestGame.Click("UIWheelPanel/goParent/BtnGet");
+			EngineHost.RunSeconds(10);
+			Assert.NotNull(WheelSkillManager.instance.curSkill);
+			TestGame.Click("UIWheelPanel/goParent/BtnClose");
+			// The boost runs out in the background.
+			EngineHost.Background(1300);
+			EngineHost.Frame();
+			Assert.Null(WheelSkillManager.instance.curSkill);
+		}
+		Assert.Equal(0, EngineHost.errorCount);
+	}
+
 	/// <summary>A save past the tutorial whose open floor is upgraded enough to earn while away.</summary>
 	static void StartEarningGame()
 	{
@@ -267,7 +286,7 @@ public class DancerRebornJobTests
 		StartLater(3600);
 		double award = HeroData.instance.OfflineAward.GetDouble();
 		Assert.True(award > 0);
-		Assert.Contains("UIOfflinePanel/textAward: " + HeroData.instance.OfflineAward, TestGame.Show());
+		Assert.Contains("UIOfflinePanel/goParent/textAward: " + HeroData.instance.OfflineAward, TestGame.Show());
 		// The entry button, on screen while the award waits, opens the popup again.
 		GameObject entry = TestGame.Find<UIOfflinePanelCheck>().target;
 		Assert.True(entry.activeSelf);
@@ -276,6 +295,7 @@ public class DancerRebornJobTests
 		TestGame.Press("UIOfflinePanel.BtnGet");
 		EngineHost.RunSeconds(3);
 		Assert.False(entry.activeSelf);
+		Assert.DoesNotContain("UIOfflinePanel", TestGame.Show());
 		Assert.Equal(gold + award, HeroData.instance.Gold.GetDouble(), 3);
 		Assert.Equal(0, HeroData.instance.OfflineAward.GetDouble());
 		// A second tap pays nothing more.

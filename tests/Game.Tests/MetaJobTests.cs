@@ -169,6 +169,7 @@ public class MetaJobTests
 		EngineHost.RunSeconds(1);
 		TestGame.Press("UIWishTakeAward.BtnTakeAward");
 		EngineHost.RunSeconds(5);
+		Assert.DoesNotContain("UIWishTakeAward", TestGame.Show());
 		Assert.Equal(gems + (granted ? 30 : 2), Gems);
 		Assert.Equal(0, WishData.instance.GetInt(ED_Wish.Index));
 		Assert.Null(WishManager.instance.curWish);
@@ -227,15 +228,20 @@ public class MetaJobTests
 	public void SettingsSaveTheVolumesWhenClosedAndHelpPagesTurn()
 	{
 		TestGame.StartPlayedGame();
+		Assert.DoesNotContain("txtDanceMusic", TestGame.Show());
+		TestGame.Click("BtnSetting");
 		TestGame.Press("UISettingPanel.OnDanceMusic", "0.5");
 		TestGame.Press("UISettingPanel.OnMainMusic", "0.25");
-		Assert.Contains("txtDanceMusic: 50%", TestGame.Show());
 		Assert.Contains("txtMainMusic: 25%", TestGame.Show());
-		TestGame.Click("UISettingPanel/BtnClose/button");
+		TestGame.Click("UISettingPanel(Clone)/BtnClose/button");
 		EngineHost.RunSeconds(1);
-		Assert.False(TestGame.Find<UISettingPanel>().gameObject.activeSelf);
+		Assert.DoesNotContain("txtDanceMusic", TestGame.Show());
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("RhythmVolume", 1));
 		Assert.Equal(0.25f, PlayerPrefs.GetFloat("MusicVolume", 1));
+		// Opened again, it shows the volumes set before.
+		TestGame.Click("BtnSetting");
+		EngineHost.RunSeconds(1);
+		Assert.Contains("txtDanceMusic: 50%", TestGame.Show());
 		Assert.Contains("QQ stand-in: opened group dance_club_players", TestGame.Said(() => TestGame.Press("UISettingPanel.BtnAddQQ")));
 		Assert.DoesNotContain("未安装手机QQ", TestGame.Show());
 		Assert.Equal(1, PlayerPrefs.GetInt("joinQQGroup", 0));
