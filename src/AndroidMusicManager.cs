@@ -12,18 +12,19 @@ public class AndroidMusicManager : Singleton<AndroidMusicManager> {
     public class PoolInfo {
         public int fileId = 0;
         public int soundId = 0;
+        private float volume = 1f;
 
         public void Play()
         {
             // The returned stream id is kept so OnApplicationQuit can pass it to unload.
-            soundId = AndroidNativeAudio.play(fileId, 1, -1, 1, 0, 1);
+            soundId = AndroidNativeAudio.play(fileId, volume, volume, 1, 0, 1);
         }
 
         public void SetVolume(float f)
         {
-            // Volume is set on the file id before Play, so each call's volume applies to the sound
+            // Volume is stored before Play, so each call's volume applies to the sound
             // about to start.
-            AndroidNativeAudio.setVolume(fileId, f, f);
+            volume = f;
         }
     }
 
