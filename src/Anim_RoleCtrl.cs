@@ -223,7 +223,7 @@ public class Anim_RoleCtrl : MonoBehaviour
         {
             return;
         }
-        if (anim.clip != null)
+        if (anim.clip != null && !anim.isPlaying)
         {
             anim.RemoveClip (anim.clip);
         }
