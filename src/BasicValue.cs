@@ -146,7 +146,7 @@ public class BasicValue
 			if (enoughTxt) {
 				largeValue = Convert.ToDouble (str);
 			} else {
-				largeValue = double.Parse (sValue) * Math.Pow (1000, unitIndex);
+				largeValue = double.Parse (sValue, System.Globalization.CultureInfo.InvariantCulture) * Math.Pow (1000, unitIndex);
 			}
 				
 
@@ -280,7 +280,7 @@ public class BasicValue
 		if (d >= scientific) {
 			return str + d.ToString ("E2");
 		}
-		string v = d.ToString ("E4");
+		string v = d.ToString ("E4", System.Globalization.CultureInfo.InvariantCulture);
 		string[] vArr = v.Split ('E');
 
 		string value= vArr [0];
