@@ -100,7 +100,11 @@ public class CrisisQuarrelView : MonoBehaviour {
 
     void Show()
     {
-        // Shows one bubble at random; Hide turns them all off, so only one is ever visible.
+        // Turns every bubble off, then shows one at random, so only one is ever visible.
+        for (int i = 0; i < gosContent.Length; i++)
+        {
+            gosContent[i].SetActive(false);
+        }
         GameObject curGo = gosContent[Random.Range(0, gosContent.Length)];
         curGo.SetActive(true);
         sprite.enabled = true;
