@@ -21,6 +21,11 @@ public class Demo_DancerAnim : MonoBehaviour {
 
 
 
+	void OnDestroy ()
+	{
+		ComboManager.eventOnHit -= OnHit;
+	}
+
 	void OnQteTip(int beatIndex, int tipIndex)
 	{
 		Play ();

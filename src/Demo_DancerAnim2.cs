@@ -86,6 +86,15 @@ using ZenveRix;
 
 		}
 
+		void OnDestroy ()
+		{
+		RhythmMusic.eventOnPlay -= OnPlay;
+		RhythmFlowCtrl.eventOnTip -= OnTip;
+		RhythmFlowCtrl.eventOnQteTip -= OnQteTip;
+		ComboManager.eventOnHit -= OnHit;
+		RhythmFlowCtrl.eventOnAllTipEvent -= this.OnEnemyPlay;
+		}
+
 		void OnEnemyPlay(int index)
 		{
 		Play ();
