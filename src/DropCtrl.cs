@@ -201,6 +201,8 @@ public class DropCtrl : MonoBehaviour
         else if (count > v.intValue)
         {
             count = v.intValue;
+            if (count > 0)
+                basicValue = v / count;
         }
         if (area == -1)
         {
