@@ -63,6 +63,10 @@ public class FloorSort : MonoBehaviour
         if (sort != curSort)
         {
             curSort = sort;
+            if (comSort == null)
+            {
+                comSort = GetComponent<SortingGroup>();
+            }
             if (comSort)
             {
                 comSort.sortingOrder = sort;
