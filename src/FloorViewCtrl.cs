@@ -503,14 +503,17 @@ public class FloorViewCtrl : MonoBehaviour
 
         if (fxCrisisOnOffByFloor)
         {
-            // GetFloorView can return null here, and rest is not checked before use.
+            // GetFloorView can return null here, in which case the floor effect is not shown.
             FloorView_Normal rest = GetFloorView(m);
-            Vector3 one = rest.transform.position;
-            // Only x and y follow the floor; the effect keeps its own depth.
-            one.z = fxCrisisOnOffByFloor.transform.position.z;
+            if (rest)
+            {
+                Vector3 one = rest.transform.position;
+                // Only x and y follow the floor; the effect keeps its own depth.
+                one.z = fxCrisisOnOffByFloor.transform.position.z;
 
-            fxCrisisOnOffByFloor.transform.position = one;
-            fxCrisisOnOffByFloor.SetActive(true);
+                fxCrisisOnOffByFloor.transform.position = one;
+                fxCrisisOnOffByFloor.SetActive(true);
+            }
         }
 
         if (fxCrisisStartByCam)
@@ -535,11 +538,14 @@ public class FloorViewCtrl : MonoBehaviour
         if (fxCrisisOnOffByFloor)
         {
             FloorView_Normal rest = GetFloorView(m);
-            Vector3 one = rest.transform.position;
-            one.z = fxCrisisOnOffByFloor.transform.position.z;
+            if (rest)
+            {
+                Vector3 one = rest.transform.position;
+                one.z = fxCrisisOnOffByFloor.transform.position.z;
 
-            fxCrisisOnOffByFloor.transform.position = one;
-            fxCrisisOnOffByFloor.SetActive(true);
+                fxCrisisOnOffByFloor.transform.position = one;
+                fxCrisisOnOffByFloor.SetActive(true);
+            }
         }
     }
     #endregion
