@@ -13,6 +13,7 @@ public class Fx_RoleUpgradeCtrl : MonoBehaviour {
     }
     private Fx_RoleUpgrade GetFx()
     {
+        gcList.RemoveAll(f => f == null);
         if (gcList.Count > 0)
         {
             Fx_RoleUpgrade fx = gcList[0];
@@ -46,6 +47,7 @@ public class Fx_RoleUpgradeCtrl : MonoBehaviour {
     {
         // On re-enable, effects still playing are switched off, which in turn returns them to the
         // pool.
+        curList.RemoveAll(f => f == null);
         while (curList.Count>0)
         {
             curList[0].gameObject.SetActive(false);
