@@ -24,7 +24,7 @@ public class KMFindObj: MonoBehaviour {
     }
     void OnDestroy()
     {
-        if (!string.IsNullOrEmpty(findName) && list.ContainsKey(findName))
+        if (!string.IsNullOrEmpty(findName) && list.ContainsKey(findName) && list[findName] == this)
             list.Remove(findName);
     }
     public static GameObject GetObj(string name)

@@ -19,7 +19,7 @@ public class UIG_Listener : MonoBehaviour
 
     void OnDestroy()
     {
-        if (list.ContainsKey(listenerName))
+        if (list.ContainsKey(listenerName) && list[listenerName] == this)
             list.Remove(listenerName);
     }
 

@@ -26,7 +26,7 @@ public class UIMoneyAnim : MonoBehaviour {
 
     private void OnDestroy()
     {
-        if (dict.ContainsKey(animName))
+        if (dict.ContainsKey(animName) && dict[animName] == this)
             dict.Remove(animName);
     }
 
