@@ -135,8 +135,12 @@ public class MailData:LocalString<MailData,ED_Mail>
 
     public void DelMail(MailInfo mail)
     {
-        // Deleting also marks the mail read, but it stays in unReadMails if it was never opened.
+        // Deleting also marks the mail read, so it leaves unReadMails as well.
         mail.SetState(true,true);
+        if (unReadMails.Contains(mail))
+        {
+            unReadMails.Remove(mail);
+        }
         if (inboxMails.Contains(mail))
         {
             inboxMails.Remove(mail);
