@@ -859,6 +859,7 @@ public class ModelRole : ModelBase<StaticRole>
         // Level is reset to 1 before stamina, so the stamina clamp uses the level-1 cap.
         attribution = -1;
         level = 1;
+        MaxSta = GetMaxSta();
         count = 0;
         stamina = DefaultSta;
         lastUseStaTime = TimeManager.GetCurTime();
