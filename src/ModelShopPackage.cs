@@ -503,8 +503,8 @@ public class ModelShopPackage: ModelBase<StaticShopPackage>
             n++;
         }
         sub += roleNum;
-        // Rounding up can take more than needed; the excess is given back to every role still
-        // above one card.
+        // Rounding up can take more than needed; the excess is given back once, to the first role
+        // still above one card.
         if (sub > RoleCount)
         {
             for (int i = 0; i < listRole.Count; i++)
@@ -512,6 +512,7 @@ public class ModelShopPackage: ModelBase<StaticShopPackage>
                 if (dict[listRole[i]] > 1)
                 {
                     dict[listRole[i]] += sub - RoleCount;
+                    break;
                 }
             }
         }
