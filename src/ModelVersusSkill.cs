@@ -164,6 +164,7 @@ public class ModelVersusSkill : ModelBase<StaticVersusSkill>
     public void Reload( int level )
     {
         this.level = level;
+        modelSkill.SetValue( Value );
     }
     public void AddLevel()
     {
