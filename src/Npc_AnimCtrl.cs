@@ -199,7 +199,7 @@ public class Npc_AnimCtrl : MonoBehaviour
 
     private void SetState()
     {
-        curState = (State)KMTools.Odds(RareIdle);
+        curState = (State)KMTools.Odds(RareIdle, RareSleep);
         switch (curState)
         {
             case State.Idle:
