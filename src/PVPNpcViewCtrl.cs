@@ -199,8 +199,7 @@ public class PVPNpcViewCtrl : MonoBehaviour {
     }
 
     /// <summary>
-    /// Picks 1 or 2 distinct shown NPCs; with fewer shown, Random.Range on an empty list would
-    /// index out of range.
+    /// Picks 1 or 2 distinct shown NPCs, never more than are shown.
     /// </summary>
     private void ResetTmpList() {
         tmpList.Clear();
@@ -208,7 +207,7 @@ public class PVPNpcViewCtrl : MonoBehaviour {
         List<Anim_RoleCtrl> tmp = new List<Anim_RoleCtrl>();
         tmp.AddRange(curShow);
 
-        int tmpCount = UnityEngine.Random.Range(1, 3);
+        int tmpCount = Mathf.Min(UnityEngine.Random.Range(1, 3), tmp.Count);
         for (int i = 0; i < tmpCount; i++) {
             int index = UnityEngine.Random.Range(0, tmp.Count);
             tmpList.Add(tmp[index]);
