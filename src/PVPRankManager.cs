@@ -58,8 +58,9 @@ public class PVPRankManager : Singleton<PVPRankManager>
         showRankCurObjs.Clear();
         AVQuery<AVObject> query = new AVQuery<AVObject>(PVP_Class_Name);
 
-        // Unlike GetRank this query has no ordering, so the 50 entries returned are not sorted by
-        // score.
+        // Ordered by flowers, the key the stage list is shown by, so the 50 entries returned are the
+        // stage's top players.
+        query = query.OrderByDescending("flower");
         query = query.WhereEqualTo("step", LocalString<PVPData, ED_PvpData>.instance.Stage);
         DateTime time = LocalString<PVPData, ED_PvpData>.instance.GetCurMatchStartTime();
         query = query.WhereGreaterThan("updatedAt", time);
