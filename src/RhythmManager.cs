@@ -97,7 +97,7 @@ public class RhythmManager : Singleton<RhythmManager>
             {
                 mVol = value;
       
-                if (Singleton<RhythmManager>.m_instance && Singleton<RhythmManager>.m_instance.audioCom)
+                if (!isAndroid && Singleton<RhythmManager>.m_instance && Singleton<RhythmManager>.m_instance.audioCom)
                 {
                     Singleton<RhythmManager>.m_instance.audioCom.volume = mVol;
                 }
