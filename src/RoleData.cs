@@ -127,19 +127,38 @@ public class RoleData : LocalString<RoleData, ED_Role>
             KMTools.AddRange<ModelRole>(prevModels, allRoles);
             allRoles.Clear();
             hasRoles.Clear();
-            // The dictionary is cleared, but openRoles is left as it was.
+            // The dictionary and openRoles are cleared and rebuilt below.
+            openRoles.Clear();
             dictBuildToModelRole.Clear();
             for (int i = 0; i < roles.Length; i++)
             {
                 one = roles[i];
-                // Existing models are reloaded in place and matched by position, so the saved list
-                // must have the same order and count as allRoles. More saved entries than models
-                // will throw.
-                ModelRole mr = prevModels[i];
-                prevModels[i].Reload(one);
+                // Existing models are matched by character id and reloaded in place; a saved
+                // character with no model gets a new one.
+                int id = int.Parse(one.Split('|')[1]);
+                ModelRole mr = prevModels.Find(m => m.templateID == id);
+                if (mr != null)
+                {
+                    prevModels.Remove(mr);
+                    mr.Reload(one);
+                }
+                else
+                {
+                    mr = new ModelRole(one);
+                }
                 AddRole(mr);
+                if (mr.isOpen)
+                    openRoles.Add(mr);
+            }
+            // Characters the loaded data does not hold keep their current models.
+            for (int i = 0; i < prevModels.Count; i++)
+            {
+                AddRole(prevModels[i]);
+                if (prevModels[i].isOpen)
+                    openRoles.Add(prevModels[i]);
             }
             SortList();
+            openRoles.Sort(Sort);
 
             HasRole = hasRoles.Count > 0;
             if (HasRole)
