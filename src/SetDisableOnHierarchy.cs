@@ -22,8 +22,13 @@ public class SetDisableOnHierarchy : MonoBehaviour
     void OnDisable() {
         if (gameObject.activeSelf)
         {
-            gameObject.SetActive(false);
+            Invoke("DeactivateSelf", 0f);
         }
+    }
+
+    private void DeactivateSelf()
+    {
+        gameObject.SetActive(false);
     }
 
     /**************/
