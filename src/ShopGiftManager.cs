@@ -57,7 +57,7 @@ public class ShopGiftManager : Singleton<ShopGiftManager>
                 List<ModelShopPackage> listPackage = new List<ModelShopPackage>();
                 List<ModelShopPackage> listModel = StaticShopPackage.Instance().listModel;
                 // Index 0 is skipped, so the first pack never joins the daily pool; if no other
-                // pack can refresh, Range(0,0) gives 0 and indexing the empty list throws.
+                // pack can refresh, no pack is chosen.
                 for (int i = 1; i < listModel.Count; i++)
                 {
                     if (listModel[i].CanRefresh)
@@ -65,11 +65,11 @@ public class ShopGiftManager : Singleton<ShopGiftManager>
                         listPackage.Add(listModel[i]);
                     }
                 }
-                ModelShopPackage lastGift = listPackage[UnityEngine.Random.Range(0, listPackage.Count)];
+                ModelShopPackage lastGift = listPackage.Count > 0 ? listPackage[UnityEngine.Random.Range(0, listPackage.Count)] : null;
 
                 // The chosen pack appears only if its Rare roll succeeds; type 2 packs are never
                 // shown directly.
-                if (KMTools.OddsByFloat(lastGift.Rare))
+                if (lastGift != null && KMTools.OddsByFloat(lastGift.Rare))
                 {
                     id = lastGift.templateID;
                     if (lastGift.PackageType != 2)
@@ -219,9 +219,9 @@ public class ShopGiftManager : Singleton<ShopGiftManager>
                     listPackage.Add(listModel[i]);
                 }
             }
-            // Same empty-pool case as the daily roll: with no refreshable pack this index throws.
-            next = listPackage[UnityEngine.Random.Range(0, listPackage.Count)];
-            if (KMTools.OddsByFloat(next.Rare))
+            // Same empty-pool case as the daily roll: with no refreshable pack none is chosen.
+            next = listPackage.Count > 0 ? listPackage[UnityEngine.Random.Range(0, listPackage.Count)] : null;
+            if (next != null && KMTools.OddsByFloat(next.Rare))
             {
                 id = next.templateID;
             }
