@@ -146,8 +146,8 @@ public class ModelFloorSkill : ModelBase<StaticFloorSkill>
 		if (lockIndex < len) {
 			return AllLevel[lockIndex];
 		} else {
-			// Index 8 gives level 1000, index 9 gives 2000, and so on.
-			return	(lockIndex - len + 1) * 1000;
+			// Index 8 gives level 2000, index 9 gives 3000, and so on.
+			return	(lockIndex - len + 2) * 1000;
 		}
 	}
 
