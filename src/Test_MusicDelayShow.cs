@@ -40,6 +40,11 @@ public class Test_MusicDelayShow : MonoBehaviour
     {
         RhythmManager.eventOnMusicPlay += OnPlay;
     }
+
+    void OnDestroy()
+    {
+        RhythmManager.eventOnMusicPlay -= OnPlay;
+    }
 	
 	// Update is called once per frame
 	void Update ()
