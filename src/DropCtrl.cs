@@ -49,6 +49,10 @@ public class DropCtrl : MonoBehaviour
     {
         RebornManager.eventOnReborn += OnReborn;
     }
+    void OnDestroy()
+    {
+        RebornManager.eventOnReborn -= OnReborn;
+    }
     void Update()
     {
     }

@@ -29,6 +29,12 @@ public class F_RoleAnimCtrl : MonoBehaviour
         BattleFlow.eventOnBossFlowFinished += OnBossFinished;
     }
 
+    void OnDestroy()
+    {
+        BattleFlow.eventOnFlowEnter -= OnEnter;
+        BattleFlow.eventOnBossFlowFinished -= OnBossFinished;
+    }
+
     void OnEnter(BattleFlowType tp)
     {
         curFlowType = tp;

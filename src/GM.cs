@@ -330,6 +330,12 @@ public class GM : MonoBehaviour {
 		RefreshOfflineAward();              
 	}
 
+	void OnDestroy()
+	{
+        EnemyManager.eventOnEnemy -= RefreshFood;
+        LocalInt<LevelData, E_LevelData>.eventOnValue -= RefreshLevelInfo;
+	}
+
 	void OnEnable()
 	{
 		RefreshOfflineAward();

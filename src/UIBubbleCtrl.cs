@@ -45,6 +45,11 @@ public class UIBubbleCtrl : MonoBehaviour
         BattleFlow.eventOnFlowEnter += Check;
     }
 
+    void OnDestroy()
+    {
+        BattleFlow.eventOnFlowEnter -= Check;
+    }
+
     public void AddToGC(UIBubbleItem item)
     {
         if (gcList.Contains(item))

@@ -38,6 +38,11 @@ public class UIMissionAwardCtrl : MonoBehaviour
         BattleFlow.eventOnFlowEnter += OnFlowEnter;
     }
 
+    void OnDestroy()
+    {
+        BattleFlow.eventOnFlowEnter -= OnFlowEnter;
+    }
+
     void OnFlowEnter(BattleFlowType tp)
     {
         if (tp == BattleFlowType.DancerBattle ||

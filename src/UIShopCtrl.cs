@@ -76,6 +76,10 @@ public class UIShopCtrl : MonoBehaviour
         FloorData.eventOnHighFloorCount += OnFloorCount;
         Invoke("RefreshGrid", 0.05f);
     }
+    void OnDestroy()
+    {
+        FloorData.eventOnHighFloorCount -= OnFloorCount;
+    }
     private UIShopBoxItem GetBoxItem(int index)
     {
         if (index < boxItems.Count)

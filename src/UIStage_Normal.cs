@@ -37,10 +37,14 @@ public class UIStage_Normal : MonoBehaviour, IStageInfo
 
     void Start()
     {
-        // Re-read the stage number whenever a new normal stage is created; the handler is never
-        // removed here.
+        // Re-read the stage number whenever a new normal stage is created.
         Flow_NormalStage.eventOnCreate += RefreshStage;
         RefreshStage();
+    }
+
+    void OnDestroy()
+    {
+        Flow_NormalStage.eventOnCreate -= RefreshStage;
     }
 
     public void Refresh(EnemyBase fb)
