@@ -25,11 +25,8 @@ public class UIGuide_FloorCrisis : UIGuide_Base
 
     private void OnDestroy()
     {
-        if (gameObject.activeSelf)
-        {
-            FloorData.eventOnUnlock -= OnUnlock;
-            FloorCaseManager.eventOnCreateCase -= OnCrisisCreate;
-        }
+        FloorData.eventOnUnlock -= OnUnlock;
+        FloorCaseManager.eventOnCreateCase -= OnCrisisCreate;
     }
 
 

@@ -26,10 +26,7 @@ public class UIGuide_FloorCrisisGuide : UIGuide_Base
 
     private void OnDestroy()
     {
-        if (gameObject.activeSelf)
-        {
-            FloorCaseManager.eventOnFinishCase -= OnFinished;
-        }
+        FloorCaseManager.eventOnFinishCase -= OnFinished;
     }
 
     private void Update()

@@ -57,10 +57,7 @@ public class UIGuide_GivePlayerGold : UIGuide_Base
 
     private void OnDestroy()
     {
-        if (gameObject.activeSelf)
-        {
-            HeroData.eventOnAddGold -= OnAddGold;
-        }
+        HeroData.eventOnAddGold -= OnAddGold;
     }
 
     void OnAddGold(BasicValue bv)

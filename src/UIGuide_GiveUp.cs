@@ -25,12 +25,9 @@ public class UIGuide_GiveUp : UIGuide_Base
 
     private void OnDestroy()
     {
-        if (gameObject.activeSelf)
-        {
-            BattleFlow.eventOnFlowEnter -= OnFlowEnter;
-            UILevelInfo.eventOnClickExit -= OnGiveUp;
-            BattleFlow.eventOnFlowTime -= TimeCount;
-        }
+        BattleFlow.eventOnFlowEnter -= OnFlowEnter;
+        UILevelInfo.eventOnClickExit -= OnGiveUp;
+        BattleFlow.eventOnFlowTime -= TimeCount;
     }
 
     void OnFlowEnter(BattleFlowType tp)

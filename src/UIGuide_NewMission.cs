@@ -25,10 +25,8 @@ public class UIGuide_NewMission : UIGuide_Base
     }
 
     private void OnDestroy() {
-        if(gameObject.activeSelf) {
-            BattleFlow.eventOnFlowExit -= OnExit;
-            BattleFlow.eventOnFlowEnter -= OnEnter;
-        }
+        BattleFlow.eventOnFlowExit -= OnExit;
+        BattleFlow.eventOnFlowEnter -= OnEnter;
     }
 
     private void OnExit(BattleFlowType tp) {

@@ -148,10 +148,8 @@ public class UIGuide_Reborn : UIGuide_Base {
     }
 
     private void OnDestroy() {
-        if(gameObject.activeSelf) {
-            UIRebornPanel.eventOnBtnReborn -= OnBtnReborn;
-            BattleFlow.eventOnBossFlowFinished -= OnBossFinish;
-            RebornManager.eventOnReborn -= OnReborn;
-        }
+        UIRebornPanel.eventOnBtnReborn -= OnBtnReborn;
+        BattleFlow.eventOnBossFlowFinished -= OnBossFinish;
+        RebornManager.eventOnReborn -= OnReborn;
     }
 }

@@ -112,11 +112,9 @@ public class UIGuide_SetActionToDance : UIGuide_Base {
     }
 
     private void OnDestroy() {
-        if(gameObject.activeSelf) {
-            ZenveRix.LocalString<PVPData, ED_PvpData>.eventOnValue -= OnValue;
-            UIPvpActionCtrl.eventOnOpenInfo -= OnCurActionActive;
-            UIPvpActionCtrl.eventOnReplace -= OnPnlActive;
-        }
+        ZenveRix.LocalString<PVPData, ED_PvpData>.eventOnValue -= OnValue;
+        UIPvpActionCtrl.eventOnOpenInfo -= OnCurActionActive;
+        UIPvpActionCtrl.eventOnReplace -= OnPnlActive;
     }
 
     private void Start() {

@@ -92,12 +92,10 @@ public class UIGuide_SetRoleToDance : UIGuide_Base {
     }
 
     private void OnDestroy() {
-        if(gameObject.activeSelf) {
-            ZenveRix.LocalString<PVPData, ED_PvpData>.eventOnValue -= OnSelect;
-            BattleFlow.eventOnFlowExit -= OnExit;
-            UIPvpPanel.eventOnOpenReplace -= OnOpenSelectWindow;
-            UIPvpPanel.eventGuideOnOpenRole -= OnCurSelectRoleActive;
-        }
+        ZenveRix.LocalString<PVPData, ED_PvpData>.eventOnValue -= OnSelect;
+        BattleFlow.eventOnFlowExit -= OnExit;
+        UIPvpPanel.eventOnOpenReplace -= OnOpenSelectWindow;
+        UIPvpPanel.eventGuideOnOpenRole -= OnCurSelectRoleActive;
     }
 
     #region KMGUI

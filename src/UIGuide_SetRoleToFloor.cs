@@ -51,12 +51,9 @@ public class UIGuide_SetRoleToFloor : UIGuide_Base
     /// </summary>
     private void OnDestroy()
     {
-        if (this.gameObject.activeSelf)
-        {
-            RoleData.eventOnRolePos -= SetPos;
-            FloorViewCtrl.eventOnOpenRole -= OnOpenSelectWindow;
-            UIFloorSelectRole.eventOnOpenPanel -= OnOpenRoleWindow;
-        }
+        RoleData.eventOnRolePos -= SetPos;
+        FloorViewCtrl.eventOnOpenRole -= OnOpenSelectWindow;
+        UIFloorSelectRole.eventOnOpenPanel -= OnOpenRoleWindow;
     }
 
     private void InvokeShow()

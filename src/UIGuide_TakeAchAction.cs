@@ -44,9 +44,7 @@ public class UIGuide_TakeAchAction : UIGuide_Base {
     }
 
     private void OnDestroy() {
-        if(gameObject.activeSelf) {
-            AchievementData.eventOnTakeAward -= OnTakeAward;
-        }
+        AchievementData.eventOnTakeAward -= OnTakeAward;
     }
 
     private void OnButtonActive(bool isActive) {

@@ -47,10 +47,7 @@ public class UIGuide_TakeAchAward : UIGuide_Base
 
     private void OnDestroy()
     {
-        if (this.gameObject.activeSelf)
-        {
-            AchievementData.eventOnTakeAward -= OnTakeAward;
-        }
+        AchievementData.eventOnTakeAward -= OnTakeAward;
     }
 
     protected override void OnHide()

@@ -33,10 +33,7 @@ public class UIGuide_TakeShopFreeBox : UIGuide_Base
 
     private void OnDestroy()
     {
-        if (this.gameObject.activeSelf)
-        {
-            LocalInt<LevelData, E_LevelData>.eventOnValue -= OnLevel;
-        }
+        LocalInt<LevelData, E_LevelData>.eventOnValue -= OnLevel;
     }
 
     private void OnFinishBossLevel(bool isWin)

@@ -91,12 +91,9 @@ public class UIGuide_TrainDance1 : UIGuide_Base
 
     void OnDestroy()
     {
-        // Unsubscribes only while active; an inactive object keeps its event handlers.
-        if (gameObject.activeSelf)
-        {
-            BattleFlow.eventOnTrainDanceFlowFinished -= OnExit;
-            BattleFlow.eventOnFlowEnter -= OnEnter;
-        }
+        // Unsubscribes whether active or not, so an inactive object keeps no event handlers.
+        BattleFlow.eventOnTrainDanceFlowFinished -= OnExit;
+        BattleFlow.eventOnFlowEnter -= OnEnter;
     }
 
     void InvokeShow()

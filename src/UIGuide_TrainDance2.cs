@@ -38,11 +38,8 @@ public class UIGuide_TrainDance2 : UIGuide_Base
 
     void OnDestroy()
     {
-        if (gameObject.activeSelf)
-        {
-            BattleFlow.eventOnTrainDanceFlowFinished -= OnExit;
-            BattleFlow.eventOnFlowEnter -= OnEnter;
-        }
+        BattleFlow.eventOnTrainDanceFlowFinished -= OnExit;
+        BattleFlow.eventOnFlowEnter -= OnEnter;
     }
 
     protected override void OnShow()

@@ -14,11 +14,8 @@ public class UIGuide_TrainDance4 : UIGuide_Base
 
     void OnDestroy()
     {
-        if (gameObject.activeSelf)
-        {
-            BattleFlow.eventOnTrainDanceFlowFinished -= OnExit;
-            BattleFlow.eventOnFlowEnter -= OnEnter;
-        }
+        BattleFlow.eventOnTrainDanceFlowFinished -= OnExit;
+        BattleFlow.eventOnFlowEnter -= OnEnter;
     }
 
     void OnExit(bool isWin)

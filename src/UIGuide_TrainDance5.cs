@@ -14,12 +14,9 @@ public class UIGuide_TrainDance5 : UIGuide_Base
 
     void OnDestroy()
     {
-        if (gameObject.activeSelf)
-        {
-            BattleFlow.eventOnDancerFlowFinished -= OnFinish;
-            BattleFlow.eventOnFlowEnter -= OnEnter;
-            BattleFlow.eventOnFlowExit -= OnExit;
-        }
+        BattleFlow.eventOnDancerFlowFinished -= OnFinish;
+        BattleFlow.eventOnFlowEnter -= OnEnter;
+        BattleFlow.eventOnFlowExit -= OnExit;
     }
 
     protected override void OnShow()

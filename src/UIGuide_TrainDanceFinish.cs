@@ -47,10 +47,7 @@ public class UIGuide_TrainDanceFinish : UIGuide_Base {
 
     void OnDestroy()
     {
-        if (gameObject.activeSelf)
-        {
-            BattleFlow.eventOnFlowEnter -= OnBackMain;
-        }
+        BattleFlow.eventOnFlowEnter -= OnBackMain;
     }
 
     // Update is called once per frame

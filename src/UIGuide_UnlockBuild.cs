@@ -43,10 +43,7 @@ public class UIGuide_UnlockBuild : UIGuide_Base
 
     private void OnDestroy()
     {
-        if (this.gameObject.activeSelf)
-        {
-            FloorManager.eventOnUnlockBuild -= OnBuild;
-        }
+        FloorManager.eventOnUnlockBuild -= OnBuild;
     }
 
     protected override void OnHide()

@@ -33,11 +33,8 @@ public class UIGuide_UnlockFloor : UIGuide_Base
 
     private void OnDestroy()
     {
-        if (this.gameObject.activeSelf)
-        {
-            FloorData.eventOnUnlock -= OnUnlock;
-            HeroData.eventOnAddGold -= CheckGold;
-        }
+        FloorData.eventOnUnlock -= OnUnlock;
+        HeroData.eventOnAddGold -= CheckGold;
     }
 
     private void Update()

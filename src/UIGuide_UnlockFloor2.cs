@@ -28,11 +28,8 @@ public class UIGuide_UnlockFloor2 : UIGuide_Base
 
     private void OnDestroy()
     {
-        if (this.gameObject.activeSelf)
-        {
-            FloorData.eventOnUnlock -= OnUnlock;
-            HeroData.eventOnAddGold -= CheckGold;
-        }
+        FloorData.eventOnUnlock -= OnUnlock;
+        HeroData.eventOnAddGold -= CheckGold;
     }
 
     private void CheckGold(BasicValue bv)

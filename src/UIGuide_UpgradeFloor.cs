@@ -35,13 +35,10 @@ public class UIGuide_UpgradeFloor : UIGuide_Base
 
     private void OnDestroy()
     {
-        if (this.gameObject.activeSelf)
-        {
-            HeroData.eventOnAddGold -= CheckGold;
-            FloorManager.eventOnUpgrade -= OnUpgrade;
-            LocalInt<LevelData, E_LevelData>.eventOnValue -= OnLevel;
-            FloorData.eventOnUnlock -= OnUnlock;
-        }
+        HeroData.eventOnAddGold -= CheckGold;
+        FloorManager.eventOnUpgrade -= OnUpgrade;
+        LocalInt<LevelData, E_LevelData>.eventOnValue -= OnLevel;
+        FloorData.eventOnUnlock -= OnUnlock;
     }
 
     private void Update()

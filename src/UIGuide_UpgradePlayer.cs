@@ -46,11 +46,11 @@ public class UIGuide_UpgradePlayer : UIGuide_Base {
     }
 
     public void OnDestroy() {
-        // Unsubscribes only while the object is active; when inactive, the handlers are assumed to
-        // be removed already.
-        if(gameObject.activeSelf) {
-            HeroData.eventOnAddGold -= CheckGold;
-            HeroData.eventOnLevel -= CheckLevel;
+        // Unsubscribes regardless of the active state; removing a handler that is not attached has no effect.
+        HeroData.eventOnAddGold -= CheckGold;
+        HeroData.eventOnLevel -= CheckLevel;
+        if(lis != null && lis.target != null) {
+            lis.target.eventOnActive -= OnActive;
         }
     }
 
