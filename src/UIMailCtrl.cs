@@ -69,7 +69,7 @@ public class UIMailCtrl : MonoBehaviour
             }
             if (goNot)
             {
-                goNot.SetActive(false);
+                goNot.SetActive(mails.Count == 0);
             }
         }
         else if (goNot)
