@@ -60,7 +60,7 @@ public class UIMailInfo : MonoBehaviour
         if (grdParent)
         {
             int count = mailInfo.dictMoney.Count;
-            if (count > 0 && prbMoney)
+            if ((count > 0 && prbMoney) || curMoney.Count > 0)
             {
                 List<SpriteRes.ResType> resTypes = new List<SpriteRes.ResType>(mailInfo.dictMoney.Keys);
                 List<int> resValues = new List<int>(mailInfo.dictMoney.Values);
@@ -92,7 +92,7 @@ public class UIMailInfo : MonoBehaviour
             }
 
             count = mailInfo.dictRoles.Count;
-            if (count > 0 && prbRole)
+            if ((count > 0 && prbRole) || curRoles.Count > 0)
             {
                 List<ModelRole> roles = new List<ModelRole>(mailInfo.dictRoles.Keys);
                 List<int> setNum = new List<int>(mailInfo.dictRoles.Values);
