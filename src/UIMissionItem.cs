@@ -254,6 +254,11 @@ public class UIMissionItem : MonoBehaviour
 		}
 	}
 
+	private void OnDestroy ()
+	{
+		LogoutEvent ();
+	}
+
 	void Update ()
 	{
 	}
