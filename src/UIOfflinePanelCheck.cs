@@ -16,6 +16,11 @@ public class UIOfflinePanelCheck : MonoBehaviour
         Check(LocalString<HeroData, E_HeroAttribute>.instance.OfflineAward);
     }
 
+    void OnDestroy()
+    {
+        HeroData.eventOnOfflineAward -= Check;
+    }
+
     void Update()
     {
         if (needShowWindow && !BattleFlow.IsDancerFlow())
