@@ -102,11 +102,11 @@ public class UIPvpFlowerAnimInfo : MonoBehaviour
             return 0;
         }
 
-        // A target at or below the index fades out just one flower; a target above it blooms one,
+        // A target below the shown count fades out just one flower; a target above it blooms one,
         // or two with the second 0.5 s later.
-        int sub = count - curIndex;
+        int sub = count - curShowCount;
         float waitTime = 0;
-        if (sub <= 0)
+        if (sub < 0)
         {
             if (curShowCount == 0)
             {
