@@ -397,7 +397,7 @@ public class UIQteJoinObj : MonoBehaviour {
     public void SetMiss(Section_JoinQte s, int index) {
         if(s == sec) {
             // A miss on showIndex also marks every later prompt of the same section.
-            if(index >= showIndex) {
+            if(showIndex >= index) {
                 SetToMiss();
             }
         }
@@ -559,7 +559,7 @@ public class UIQteJoinObj : MonoBehaviour {
         if (curImgLine.fillOrigin != 0) {
             curImgLine.fillOrigin = 0;
         }
-        Vector3 startPos = curImageStart.transform.position;
+        Vector3 startPos = curStartParent.position;
         Vector3 endPos = curImageEnd.transform.position;
         // The touch is projected onto the segment. Only movement from start toward end, where the
         // dot product is 0 or less, counts.
