@@ -122,11 +122,8 @@ public class UIQteSwipeObj : MonoBehaviour {
             float myRot = trsRotate.eulerAngles.z;
             myRot %= 360;
             myRot = Mathf.Abs(myRot);
-            // 计算夹角
-            float cosMy = Vector3.Angle(trsRotate.up, yAxis);
-            float cosga = Vector3.Angle(dir, yAxis);
             // 夹角偏移
-            float rotOffset = Mathf.Abs(cosMy - cosga);
+            float rotOffset = Vector2.Angle(trsRotate.up, dir);
             if (gameObject.activeSelf) {
                 ComboType ct = ComboManager.instance.CheckSwipeQte(sec, showIndex, sample, rotOffset, transform);
                 if (ct == ComboType.Miss) {
