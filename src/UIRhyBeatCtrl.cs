@@ -53,6 +53,11 @@ public class UIRhyBeatCtrl : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        RhythmFlowCtrl.eventOnTip -= OnBeat;
+    }
+
     void Update()
     {
 
