@@ -171,7 +171,7 @@ public class UIRhyQteObj : MonoBehaviour
     {
         // The miss applies only to this section, and only to objects shown at or after the given
         // beat.
-        if (s == sec && index >= showIndex)
+        if (s == sec && showIndex >= index)
         {
             //暂时用一张图代替--只需要动向
             if (img)
