@@ -177,6 +177,7 @@ public class UIRoleItem : MonoBehaviour {
 					}
 				}
 				mModel = value;
+				isInitAnimRole = false;
 				if (mModel != null) {
 					if (autoRefresh) {
 						if (autoShowByUnlockBuild) {
@@ -508,8 +509,8 @@ public class UIRoleItem : MonoBehaviour {
 			}
 		}
 
-		// The preview model is built only once per card, so later models shown on the same card do
-		// not re-init it.
+		// The preview model is built once per role shown on this card, so refreshing the same role
+		// does not re-init it.
 		if (!isInitAnimRole) {
 			isInitAnimRole = true;
 			//假人
