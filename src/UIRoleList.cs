@@ -46,12 +46,16 @@ public class UIRoleList : MonoBehaviour
 
     /// <summary>
     /// Items are pooled and reused; extra pooled items beyond ms.Count are hidden. The item whose
-    /// attribution equals floorIndex becomes both selected and working. Selection is not cleared
-    /// first, so a previous selection stays unless replaced.
+    /// attribution equals floorIndex becomes both selected and working. Selection and the working
+    /// item are cleared first.
     /// </summary>
     public void Refresh(List<ModelRole> ms, int floorIndex = -1)
     {
         curIndexOfFloor = floorIndex;
+        curWorkUIItem = null;
+        if (curSelectUIItem)
+            curSelectUIItem.SetSelectImage(false);
+        curSelectUIItem = null;
         for (int i = 0, iMax = Mathf.Max(ms.Count,curItems.Count); i < iMax; i++)
         {
             ModelRole m = null;
