@@ -47,6 +47,7 @@ public class UITipAngelPanel:UITipPanel
     public void Refresh(ModelPassiveSkillAngel item)
     {
         skillCenter.Refresh(item);
+        curModel = item;
         goTwoSkills.SetActive(false);
         goOneSkill.SetActive(true);
     }
