@@ -61,8 +61,7 @@ public class UITipGiftPanel : UITipPanel
             parentShopBox.SetActive(true);
             parentBox.SetActive(false);
             parentCoin.SetActive(false);
-            // With no role in this layout the role area keeps whatever visibility it had from the
-            // previous pack.
+            // With no role in this layout the role area is hidden.
             if (model.modelRole != null)
             {
                 ModelRole modelRole = model.modelRole;
@@ -86,6 +85,10 @@ public class UITipGiftPanel : UITipPanel
                 {
                     txtRoleCount.text = "1";
                 }
+            }
+            else
+            {
+                parenmtRole.SetActive(false);
             }
         }
         else
