@@ -215,6 +215,11 @@ public class UITrainCtrl : MonoBehaviour
         if (index > 4 && index < 9 || index > 12 && index < 17)
         {
             UIRhyQteObj obj = UIRhyQtePanel.instance.GetQteObj();
+            if (obj == null)
+            {
+                Debug.LogError(index);
+                return;
+            }
             obj.OnClick();
             ShowTrainFinger(obj.transform.position);
         }
@@ -227,8 +232,9 @@ public class UITrainCtrl : MonoBehaviour
             swipeObj = UIRhySwipeQtePanel.instance.GetQteObj();
             if (swipeObj == null)
             {
-                // Only logs; the isSwipe access below still runs when swipeObj is null.
+                // Logs and skips this beat when no swipe object is current.
                 Debug.LogError(index);
+                return;
             }
             if (!swipeObj.isSwipe)
             {
