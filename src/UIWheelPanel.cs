@@ -68,6 +68,7 @@ public class UIWheelPanel : MonoBehaviour
 	{
 		curSkill = m;
 		if (m != null) {
+			goParentSkill.SetActive(true);
 			txtSkillInfo.text = m.SkillDesc;
 			if (imgIcon) {
 				imgIcon.sprite = m.skill.sprIcon;
