@@ -88,11 +88,13 @@ public class UserLoginManager : MonoBehaviour
         {
             MonoBehaviour.print("fail! error code = " + result["error_code"] + "; error msg = " +
                                 result["error_msg"]);
+            isLoginByGame = false;
             ToastManager.Show("登录失败");
         }
         else if (state == ResponseState.Cancel)
         {
             MonoBehaviour.print("cancel !");
+            isLoginByGame = false;
             ToastManager.Show("登录已取消");
         }
     }
@@ -118,6 +120,7 @@ public class UserLoginManager : MonoBehaviour
         else
         {
             //相同用户，保存当天的存档
+            isLoginByGame = false;
             UserDataManager.instance.StartUploadByPerDay();
         }
     }
@@ -155,8 +158,11 @@ public class UserLoginManager : MonoBehaviour
                 Debug.Log("Error:" + t.Exception);
                 isError = true;
             }
+            else
+            {
+                preUserData = t.Result.FirstOrDefault();
+            }
             isWait = false;
-            preUserData = t.Result.FirstOrDefault();
         });
         while (isWait)
         {
