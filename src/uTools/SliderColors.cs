@@ -33,7 +33,7 @@ namespace uTools
 
         public void OnValueChanged(float value)
         {
-            float t = value * (colors.Length - 1);
+            float t = (mSlider != null ? Mathf.InverseLerp(mSlider.minValue, mSlider.maxValue, value) : value) * (colors.Length - 1);
             int index = Mathf.FloorToInt(t);
 
             Color color = colors[0];
