@@ -461,12 +461,12 @@ public class FloorViewCtrl : MonoBehaviour
     /// </summary>
     void OnFloorUpgrade(int addlv)
     {
-        FloorView_Normal rest = GetFloorView(FloorManager.lastUpgradeFloor);
+        FloorView_Normal floorView = GetFloorView(FloorManager.lastUpgradeFloor);
         // GetFloorView may return null, in which case no effect is shown.
-        if (rest)
+        if (floorView)
         {
             Fx_FloorUpgrade item = GetUpgradeFx();
-            item.transform.position = rest.transform.position;
+            item.transform.position = floorView.transform.position;
             item.gameObject.SetActive(true);
         }
     }
@@ -477,11 +477,11 @@ public class FloorViewCtrl : MonoBehaviour
     /// <param name="m"></param>
     void EffUnlock(ModelFloor m)
     {
-        FloorView_Normal rest = GetFloorView(m);
-        if (rest)
+        FloorView_Normal floorView = GetFloorView(m);
+        if (floorView)
         {
             Fx_FloorUnlock item = GetUnlockFx();
-            Vector3 pos = rest.transform.position;
+            Vector3 pos = floorView.transform.position;
             // Places the unlock effect 1.7 units above the floor and at a fixed depth of -0.2, so
             // it draws in front of the floor.
             pos.y += 1.7F;
@@ -504,14 +504,14 @@ public class FloorViewCtrl : MonoBehaviour
         if (fxCrisisOnOffByFloor)
         {
             // GetFloorView can return null here, in which case the floor effect is not shown.
-            FloorView_Normal rest = GetFloorView(m);
-            if (rest)
+            FloorView_Normal floorView = GetFloorView(m);
+            if (floorView)
             {
-                Vector3 one = rest.transform.position;
+                Vector3 floorPos = floorView.transform.position;
                 // Only x and y follow the floor; the effect keeps its own depth.
-                one.z = fxCrisisOnOffByFloor.transform.position.z;
+                floorPos.z = fxCrisisOnOffByFloor.transform.position.z;
 
-                fxCrisisOnOffByFloor.transform.position = one;
+                fxCrisisOnOffByFloor.transform.position = floorPos;
                 fxCrisisOnOffByFloor.SetActive(true);
             }
         }
@@ -537,13 +537,13 @@ public class FloorViewCtrl : MonoBehaviour
         // The same floor effect is moved and shown again when the case finishes.
         if (fxCrisisOnOffByFloor)
         {
-            FloorView_Normal rest = GetFloorView(m);
-            if (rest)
+            FloorView_Normal floorView = GetFloorView(m);
+            if (floorView)
             {
-                Vector3 one = rest.transform.position;
-                one.z = fxCrisisOnOffByFloor.transform.position.z;
+                Vector3 floorPos = floorView.transform.position;
+                floorPos.z = fxCrisisOnOffByFloor.transform.position.z;
 
-                fxCrisisOnOffByFloor.transform.position = one;
+                fxCrisisOnOffByFloor.transform.position = floorPos;
                 fxCrisisOnOffByFloor.SetActive(true);
             }
         }

@@ -719,9 +719,9 @@ public class DropBox_StepContent
             {
                 needHighCount = int.Parse(ss[2]);
             }
-            string[] sss = s[1].Split(',');
-            q1Max = int.Parse(sss[0]);
-            q2Max = int.Parse(sss[1]);
+            string[] maxes = s[1].Split(',');
+            q1Max = int.Parse(maxes[0]);
+            q2Max = int.Parse(maxes[1]);
         }
         else
         {

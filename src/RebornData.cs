@@ -443,8 +443,8 @@ public class RebornData : LocalInt<RebornData, ED_RebornData>
         // The enum members are looked up by name, so ED_RebornData must define curBonusId1… for
         // each shop index. If the item is not in the list, IndexOf returns −1 and the name becomes
         // "curBonusId0".
-        string ttt = "curBonusId" + (index + 1);
-        ED_RebornData bonusID = KMTools.StringToEnum<ED_RebornData>(ttt);
+        string bonusIdName = "curBonusId" + (index + 1);
+        ED_RebornData bonusID = KMTools.StringToEnum<ED_RebornData>(bonusIdName);
         int id = GetData(bonusID);
         ModelRebornBonus skillBonus = GetBonusItem(id);
         return skillBonus;
@@ -459,8 +459,8 @@ public class RebornData : LocalInt<RebornData, ED_RebornData>
         else
         {
             int index = shopItems.IndexOf(skillItem);
-            string ttt = "curBonusStep" + (index + 1);
-            ED_RebornData bonusStep = KMTools.StringToEnum<ED_RebornData>(ttt);
+            string bonusStepName = "curBonusStep" + (index + 1);
+            ED_RebornData bonusStep = KMTools.StringToEnum<ED_RebornData>(bonusStepName);
             int step = GetData(bonusStep);
             return step;
         }
@@ -496,8 +496,8 @@ public class RebornData : LocalInt<RebornData, ED_RebornData>
         int bonusStep = 0;
 
         int index = shopItems.IndexOf(skillItem);
-        string ttt = "curBonusId" + (index + 1);
-        ED_RebornData bonusid = KMTools.StringToEnum<ED_RebornData>(ttt);
+        string bonusIdName = "curBonusId" + (index + 1);
+        ED_RebornData bonusid = KMTools.StringToEnum<ED_RebornData>(bonusIdName);
         int num = GetData(ED_RebornData.BuyItemCount);
         // On every tenth purchase (10, 20, …) bonus id 2 is forced instead of a random one.
         bool special = (num > 9 && num % 10 == 0);     //每10次购买融资条目，得到资质
@@ -522,8 +522,8 @@ public class RebornData : LocalInt<RebornData, ED_RebornData>
 
         // A refresh always restarts the bonus at step 1.
         bonusStep = 1;
-        string ttt2 = "curBonusStep" + (index + 1);
-        ED_RebornData bonusStepID = KMTools.StringToEnum<ED_RebornData>(ttt2);
+        string bonusStepName = "curBonusStep" + (index + 1);
+        ED_RebornData bonusStepID = KMTools.StringToEnum<ED_RebornData>(bonusStepName);
         SetData(bonusStepID, bonusStep);
         SetData(bonusid, bonusId);
     }
@@ -534,10 +534,10 @@ public class RebornData : LocalInt<RebornData, ED_RebornData>
     public void ReplaceBonus(ModelVersusSkill skillItem)
     {
         int index = shopItems.IndexOf(skillItem);
-        string ttt = "curBonusId" + (index + 1);
-        ED_RebornData bonusID = KMTools.StringToEnum<ED_RebornData>(ttt);
-        string ttt2 = "curBonusStep" + (index + 1);
-        ED_RebornData bonusStep = KMTools.StringToEnum<ED_RebornData>(ttt2);
+        string bonusIdName = "curBonusId" + (index + 1);
+        ED_RebornData bonusID = KMTools.StringToEnum<ED_RebornData>(bonusIdName);
+        string bonusStepName = "curBonusStep" + (index + 1);
+        ED_RebornData bonusStep = KMTools.StringToEnum<ED_RebornData>(bonusStepName);
         int id = GetData(bonusID);
         if (id == 0)
         {
