@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-5: tap battle, the timed boss order and its box, gems, the QTE target, hero level-up.</summary>
+/// <summary>Tap battle, the timed boss order and its box, gems, the QTE target, hero level-up.</summary>
 public class BattleJobTests
 {
 	/// <summary>Taps with a frame or two between them until the condition holds (at most n taps).</summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 8-15: dancers on floors and their upgrade, floor crises, the sponsor angel, the milk wheel,
+/// Dancers on floors and their upgrade, floor crises, the sponsor angel, the milk wheel,
 /// the offline reward, funding rounds (reborn) and the funding shop.
 /// </summary>
 public class DancerRebornJobTests

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 6-7: the building unlock, floor unlock, upgrades and skill, and the income floors make.</summary>
+/// <summary>The building unlock, floor unlock, upgrades and skill, and the income floors make.</summary>
 public class FloorJobTests
 {
 	[Fact]

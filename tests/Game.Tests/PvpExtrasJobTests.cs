@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 22-26: the weekly match reward and the leaderboard, the PVP history, a dance-off lost in
+/// The weekly match reward and the leaderboard, the PVP history, a dance-off lost in
 /// the background, the rank-ladder activity and the handbook.
 /// </summary>
 public class PvpExtrasJobTests : IDisposable

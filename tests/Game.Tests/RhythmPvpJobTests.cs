@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using ZenveRix;
 
-/// <summary>Jobs 16-21: rhythm sections, dance training, the PVP dance-off, its line-up, stamina ads, level and rank.</summary>
+/// <summary>Rhythm sections, dance training, the PVP dance-off, its line-up, stamina ads, level and rank.</summary>
 public class RhythmPvpJobTests
 {
 	/// <summary>
