@@ -312,7 +312,7 @@ public class BGMCtrl : Singleton<BGMCtrl>
 			// The dry level goes from 0 at a parameter of 0 to -3000 at 1; a parameter of 0.5
 			// gives -1500.
 			value = (int)Mathf.Lerp(0, -3000, effTimeParm);
-			efMusic.SetEffValue((int)value);
+			efMusic.SetEffValue(value);
 			// At zero the ramp has closed fully, so the filter is disabled.
 			if(value == 0)
 			{

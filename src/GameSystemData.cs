@@ -25,7 +25,7 @@ public class GameSystemData : ZenveRix.LocalInt<GameSystemData, ED_GameSystem>
 
     public void OpenSystem(ED_GameSystem e)
     {
-        SetData(e, (int)1);
+        SetData(e, 1);
     }
 
     protected override int GetDefaultValue(ED_GameSystem e)

@@ -37,7 +37,7 @@ public class KMFindObj: MonoBehaviour {
     {
         // A null name throws here, because Dictionary rejects null keys.
         if (list.ContainsKey(name))
-            return list[name] as KMFindObj;
+            return list[name];
         return null;
     }
 	// Use this for initialization

@@ -340,7 +340,7 @@ public class ModelVersusRank : ModelBase<StaticVersusRank>
         }
         int sum = allValues[index];//总数出来了
         // q2 is capped at the number of unlocked roles of type 2.
-        int q2 = (int)(UnityEngine.Random.Range(q2min, q2max + 1));
+        int q2 = UnityEngine.Random.Range(q2min, q2max + 1);
         if (q2 > unlockRoles2.Count)
         {
             q2 = unlockRoles2.Count;
@@ -359,7 +359,7 @@ public class ModelVersusRank : ModelBase<StaticVersusRank>
             }
             else
             {
-                q1 = (int)(UnityEngine.Random.Range(1, q1max + 1));
+                q1 = UnityEngine.Random.Range(1, q1max + 1);
                 if (q1 > d1[1])
                 {
                     q1 = d1[1];

@@ -205,8 +205,8 @@ public class RebornData : LocalInt<RebornData, ED_RebornData>
             HeroData.eventOnLevel += OnPlayerLevel;
             prePlayerLevel = HeroData.instance.Level;
 
-            FloorData.eventOnUnlock += new FloorData.DelOnUnlock(OnUnlockFloor);
-            FloorData.eventOnFloorSkillUnlock += new FloorData.DelOnUnlock(OnUnlockFloor);
+            FloorData.eventOnUnlock += OnUnlockFloor;
+            FloorData.eventOnFloorSkillUnlock += OnUnlockFloor;
             LevelData.eventOnValue+= OnLevelNum;
             preLevelNum = LevelData.GetLevelNum();
             InitSkill();
@@ -516,7 +516,7 @@ public class RebornData : LocalInt<RebornData, ED_RebornData>
                 }
             }
             // This fails if no bonus row has isRefresh set, because the list is empty.
-            ModelRebornBonus skillBonus = (ModelRebornBonus)rs[UnityEngine.Random.Range(0, rs.Count)];
+            ModelRebornBonus skillBonus = rs[UnityEngine.Random.Range(0, rs.Count)];
             bonusId = skillBonus.templateID;
         }
 

@@ -146,7 +146,7 @@ public class RebornManager : Singleton<RebornManager>
         if (modelpvp.skillbox != 0) 
         {
             // skillbox counts from 1, and the shop list index counts from 0.
-            int index = (int)modelpvp.skillbox -1;
+            int index = modelpvp.skillbox -1;
             ModelVersusSkill item = RebornData.instance.shopItems[index];
             RebornData.instance.BuyItem(item);
             SetSkill(item.modelSkill, item.Value);

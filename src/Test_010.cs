@@ -13,7 +13,7 @@ public class Test_010 : MonoBehaviour
     public void KMDebug()
     {
         Debug.Log(" ---------KMDebug----------",this.gameObject);
-        double x = testValue * 1.0;
+        double x = testValue;
         string value = x.ToString("E2");
         Debug.Log(value);
 

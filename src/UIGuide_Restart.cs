@@ -25,7 +25,7 @@ public class UIGuide_Restart : UIGuide_Base
     protected override void OnShow()
     {
         base.OnShow();
-        UIGuideDialogCtrl.instance.ShowDialog(0xa1, new UIGuideDialogCtrl.DelOnDialog(this.GuideBtn));
+        UIGuideDialogCtrl.instance.ShowDialog(0xa1, GuideBtn);
     }
 
     private void GuideBtn()
