@@ -148,8 +148,8 @@ public class FloorViewCreater : MonoBehaviour
 
         // Each tower owns six consecutive floor indices: tower 2, for example, covers floors 12
         // through 17.
-        int minIndex = buildIndex * 6;
-        int maxIndex = (buildIndex + 1) * 6;
+        int minIndex = buildIndex * FloorData.FloorsByBuild;
+        int maxIndex = (buildIndex + 1) * FloorData.FloorsByBuild;
         for (int i = minIndex; i < maxIndex; i++)
         {
             ModelFloor mf = ZenveRix.LocalString<FloorData, E_Floor>.instance.GetFloor(i);
@@ -209,7 +209,7 @@ public class FloorViewCreater : MonoBehaviour
     {
         // A tower with all six floors gets the top piece; otherwise the build piece sits above the
         // highest floor or on the base piece.
-        if (listFloor.Count == 6)
+        if (listFloor.Count == FloorData.FloorsByBuild)
         {
             pieceTop.Joint(lastFloor);
             pieceTop.gameObject.SetActive(true);

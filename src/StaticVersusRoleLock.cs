@@ -20,7 +20,7 @@ public class StaticVersusRoleLock : StaticJson<StaticVersusRoleLock>
         }
         if(index == 3)
         {
-            var i = (StaticVersusRoleLock.Instance().GetInt(1, "unit") -1) * 6+ StaticVersusRoleLock.Instance().GetInt(1, "floor");
+            var i = (StaticVersusRoleLock.Instance().GetInt(1, "unit") -1) * FloorData.FloorsByBuild + StaticVersusRoleLock.Instance().GetInt(1, "floor");
             return ZenveRix.LocalString<FloorData, E_Floor>.instance.highUnlockFloorCount >= i;
         }
         return false;

@@ -38,7 +38,7 @@ public class UIStage_HandBook : MonoBehaviour, IStageInfo
         UIPopWindow.Hide(goFinished);
 
         // The delay lets the popup close before the flow ends.
-        Invoke("ExitFlow", 0.3f);
+        Invoke("ExitFlow", UIPopWindow.Duration);
     }
 
     void ExitFlow()

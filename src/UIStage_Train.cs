@@ -209,7 +209,7 @@ public class UIStage_Train : MonoBehaviour, IStageInfo {
     public void BtnReturn() {
         UIPopWindow.Hide(parentFinish);
         // Waits 0.3s so the popup can close before the flow is left and the PVP panel opens.
-        Invoke("ReturnFloor", 0.3f);
+        Invoke("ReturnFloor", UIPopWindow.Duration);
     }
 
     void ReturnFloor() {
