@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json;
 using LeanCloud;
 using UnityEngine;
 using Xunit;
@@ -58,15 +60,30 @@ public class LoginJobTests
 		Assert.Equal(user, CloudSave()["UserId"]);
 		HeroData.instance.AddBasicValue(E_HeroAttribute.Gold, new BasicValue(1234));
 		StatisticsData.instance.AddInt(E_Statistic.TapCount, 7);
+		ModelRole role = RoleData.instance.allRoles[1];
+		RoleData.instance.AddRoleCount(role, 50);
+		role.Upgrade();
+		(int id, int level, int count) saved = (role.templateID, role.level, role.count);
+		TestGame.Press("UserLoginActive.BtnLogin");
 		TestGame.Press("UserLoginActive.BtnLogout");
 		WaitForScene("UserLogin");
 		Assert.Equal("", UserLoginManager.UserID);
 		Assert.Equal(0, HeroData.instance.Gold.intValue);
 		Assert.Equal(0, StatisticsData.instance.GetInt(E_Statistic.TapCount));
+		// A save from a version with one character fewer: its roles list lacks the first entry.
+		AVObject save = new AVQuery<AVObject>("UserData").WhereEqualTo("UserId", user).FindAsync().Result.Single();
+		Dictionary<string, string> roles = JsonSerializer.Deserialize<Dictionary<string, string>>(save["RoleData"].ToString());
+		roles["Roles"] = roles["Roles"].Substring(roles["Roles"].IndexOf('@') + 1);
+		save["RoleData"] = JsonSerializer.Serialize(roles);
+		save.SaveAsync().Wait();
 		TestGame.Press("LoginSceneMono.BtnLoginByWeChat");
 		WaitForScene("Game");
 		Assert.Equal(1234, HeroData.instance.Gold.intValue);
 		Assert.Equal(7, StatisticsData.instance.GetInt(E_Statistic.TapCount));
+		Assert.Equal(StaticJson<StaticRole>.Instance().allID.OrderBy(i => i), RoleData.instance.allRoles.Select(m => m.templateID).OrderBy(i => i));
+		Assert.All(RoleData.instance.openRoles, m => Assert.Contains(m, RoleData.instance.allRoles));
+		ModelRole back = RoleData.instance.GetRole(saved.id);
+		Assert.Equal(saved, (back.templateID, back.level, back.count));
 	}
 
 	[Fact]
