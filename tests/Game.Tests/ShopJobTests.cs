@@ -183,6 +183,15 @@ public class ShopJobTests
 		pack.OnClick();
 		Assert.Contains("商品已售罄", TestGame.Show());
 		Assert.Equal(50, Gems);
+		// A role pack tops its role up to its share out of the elite box, which still holds 10 cards in all.
+		DrawnPack(11);
+		pack = Live<UIShopPackageItem>(i => i.model?.templateID == 11);
+		int cards = Cards;
+		Gems = 1000;
+		UnityEngine.Random.InitState(8);
+		pack.OnClick();
+		TestGame.Press("UITipManager.BtnLeft");
+		Assert.Equal(cards + 10, Cards);
 	}
 
 	[Fact]
@@ -209,6 +218,15 @@ public class ShopJobTests
 		Assert.Equal(TimeManager.GetDateTime(start).AddSeconds(3600).Ticks.ToString(), ShopGiftData.instance.GetData(ED_ShopGift.RefreshTimeId5));
 		Assert.False(pack.CanRefresh);
 		Assert.Contains("gift1/txtButCount: 1/1", TestGame.Show());
+		// The last of the chain ends while every pack cools down: none follows.
+		for (int id = 2; id <= 16; id++)
+		{
+			ShopGiftData.instance.SetTimeOverGift(id, TimeManager.nowTime.Ticks.ToString());
+		}
+		ShopGiftData.instance.SetData(ED_ShopGift.OtherStartTime, TimeManager.nowTime.AddSeconds(-3601).Ticks.ToString());
+		EngineHost.RunSeconds(2);
+		Assert.Null(ShopGiftManager.instance.modelOther);
+		Assert.Equal(0, EngineHost.errorCount);
 	}
 
 	[Fact]
