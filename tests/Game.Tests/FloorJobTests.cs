@@ -17,6 +17,10 @@ public class FloorJobTests
 		Assert.Equal("0", HeroData.instance.Gold.ToString());
 		EngineHost.RunSeconds(3);
 		Assert.Contains("moneyInfo/textGem: 10", TestGame.Show());
+		// A drop of fewer gems than pieces asked for flies as fewer pieces that still carry the whole.
+		DropCtrl.Draw(DropType.Gem, new BasicValue(3), 10, Vector3.zero);
+		EngineHost.RunSeconds(3);
+		Assert.Contains("moneyInfo/textGem: 13", TestGame.Show());
 		EngineHost.Tap();
 		EngineHost.Frame();
 		Assert.Equal(1, StatisticsData.instance.GetInt(E_Statistic.TapCount));

@@ -64,8 +64,12 @@ public class StartCommandTests
 		return Regex.Matches(line.Substring(line.IndexOf(words)), @"-?[\d.]+").Select(m => float.Parse(m.Value, CultureInfo.InvariantCulture)).ToArray();
 	}
 
-	[Fact]
-	public void SwipeAndJoinPromptsAreGradedFromPointerPositions()
+	/// <summary>
+	/// Song 142001: the swipe section from beat 17 shows four prompts, hit on beats 21-24; the one
+	/// with an arrow is pressed on its beat, when it is the first still on screen, at the place show
+	/// prints of it. Gives that place and the arrow's angle anticlockwise from up.
+	/// </summary>
+	static float[] PressTheSwipeOnItsBeat()
 	{
 		RhythmPvpJobTests.StartWithLineUp();
 		PVPData.instance.AddNewMusicIds(new[] { 142001 });
@@ -73,15 +77,20 @@ public class StartCommandTests
 		TestGame.Press("UIPvpPanel.BtnFightDancer");
 		EngineHost.RunSeconds(1);
 		TestGame.Press("UIPVPFindEnemy.ToPvp");
-		// Song 142001: the swipe section from beat 17 shows four prompts, hit on beats 21-24; the
-		// one with an arrow is swiped along it on its beat, when it is the first still on screen,
-		// aimed from what show prints of it: its place and its angle anticlockwise from up.
 		RunToBeat(21);
 		UIQteSwipeObj swipe = EngineHost.FindObjects(typeof(UIQteSwipeObj)).Cast<UIQteSwipeObj>().First(o => o.gameObject.activeSelf && o.isSwipe);
 		float[] arrow = Numbers(TestGame.Show(), "arrow at ");
 		RunToBeat(21 + swipe.showIndex - 17);
-		double angle = arrow[2] * Math.PI / 180;
 		TestGame.Press("UIQteSwipeObj.OnDragStart", At(arrow[0], arrow[1]));
+		return arrow;
+	}
+
+	[Fact]
+	public void SwipeAndJoinPromptsAreGradedFromPointerPositions()
+	{
+		// The swipe, along its arrow.
+		float[] arrow = PressTheSwipeOnItsBeat();
+		double angle = arrow[2] * Math.PI / 180;
 		TestGame.Press("UIQteSwipeObj.OnDrag", At(arrow[0] - 150 * Math.Sin(angle), arrow[1] + 150 * Math.Cos(angle)));
 		Assert.Contains("ComboLevel/text: Perfect", TestGame.Show());
 		// The join section's first chain, as show prints it: pressed at its start on beat 29,
@@ -94,5 +103,16 @@ public class StartCommandTests
 		TestGame.Press("UIQteJoinObj.OnDrag", At(chain[2], chain[3]));
 		Assert.Equal(combo + 1, ComboManager.instance.curCombo);
 		Assert.Contains("ComboLevel/text: Perfect", TestGame.Show());
+	}
+
+	[Fact]
+	public void ASwipeMirroredAcrossTheVerticalIsAMiss()
+	{
+		// The arrow of this song's swipe points well off the vertical, so its mirror is far from it.
+		float[] arrow = PressTheSwipeOnItsBeat();
+		double angle = arrow[2] * Math.PI / 180;
+		Assert.InRange(Math.Abs(Math.Sin(angle)), 0.5, 1);
+		TestGame.Press("UIQteSwipeObj.OnDrag", At(arrow[0] + 150 * Math.Sin(angle), arrow[1] + 150 * Math.Cos(angle)));
+		Assert.Contains("ComboLevel/text: Miss", TestGame.Show());
 	}
 }
