@@ -49,6 +49,10 @@ public class DropCtrl : MonoBehaviour
     {
         RebornManager.eventOnReborn += OnReborn;
     }
+    void OnDestroy()
+    {
+        RebornManager.eventOnReborn -= OnReborn;
+    }
     void Update()
     {
     }
@@ -201,6 +205,8 @@ public class DropCtrl : MonoBehaviour
         else if (count > v.intValue)
         {
             count = v.intValue;
+            if (count > 0)
+                basicValue = v / count;
         }
         if (area == -1)
         {
