@@ -62,15 +62,16 @@ public class CamMoveByFlow : MonoBehaviour
             case BattleFlowType.DancerHandBook:
 
                 // Only the change from a non-dance flow into a dance flow saves the position, so
-                // moving between dance flows keeps the normal position.
+                // moving between dance flows keeps the normal position; each dance flow moves the
+                // camera to its own view.
                 if (lastTp != BattleFlowType.DancerBattle &&
                     lastTp != BattleFlowType.DancerTrain &&
                     lastTp != BattleFlowType.DancerHandBook)
                 {
-                    lastTp = tp;
                     lastNormalPos = transform.position;
-                    transform.position = DancePos;
                 }
+                lastTp = tp;
+                transform.position = DancePos;
                 break;
 
             default:

@@ -127,10 +127,8 @@ using ZenveRix;
 	void OnPlay(RhythmMusic music)
 	{
 		animKeys = ZenveRix.LocalString<PVPData, ED_PvpData>.instance.GetAcions ();
-		// This reads animKeys at the old curKeyIndex before the reset, so a shorter new key list
-		// can go out of range.
-		curAFM = ResDancerAnim.instance.GetAnims (animKeys[curKeyIndex]);
 		curKeyIndex = 0;
+		curAFM = ResDancerAnim.instance.GetAnims (animKeys[curKeyIndex]);
 		// Setting the index through the property also assigns curClip from the new set.
 		curClipIndex = 0;
 	}

@@ -41,10 +41,10 @@ public class MailData:LocalString<MailData,ED_Mail>
             for (int i = 0; i < finds.Length; i++)
             {
                 var finds2 = finds[i].Split('@');
-                // Each record must have six '@' fields; fewer throws on indexing, and an '@' or
-                // '|' inside a field breaks the split.
+                // Each record must have six '@' fields; fewer throws on indexing. Title and text are
+                // stored escaped.
                 var info = new MailInfo(finds2[0]);
-                info.InitContent(finds2[1],finds2[2],finds2[3]);
+                info.InitContent(System.Uri.UnescapeDataString(finds2[1]),System.Uri.UnescapeDataString(finds2[2]),finds2[3]);
                 int tmp_isGet = int.Parse(finds2[4]);
                 int tmp_isDel = int.Parse(finds2[5]);
                 info.SetState(tmp_isGet!=0,tmp_isDel!=0);

@@ -164,7 +164,8 @@ public class MailInfo
 
     public string ToSaveString()
     {
-        string target = mailId + "@" + title + "@" + desc + "@" + json + "@" + (isGet? 1:0 )+ "@" + (isDel ? 1 : 0);
+        // Title and text are escaped, so a '@' or '|' in them stays inside its field.
+        string target = mailId + "@" + Uri.EscapeDataString(title) + "@" + Uri.EscapeDataString(desc) + "@" + json + "@" + (isGet? 1:0 )+ "@" + (isDel ? 1 : 0);
         return target;
     }
 }

@@ -56,6 +56,14 @@ public class ModelVersusRank : ModelBase<StaticVersusRank>
 
     public float[] odds { get; private set; }
 
+    /// <summary>
+    /// A copy of this rank's opened box: changing its values leaves this model's as they are.
+    /// </summary>
+    public ModelVersusRank Clone()
+    {
+        return (ModelVersusRank)MemberwiseClone();
+    }
+
     public string StageName
     {
         get

@@ -19,8 +19,8 @@ public class NoticeInfo
     {
         string[] strs = json.Split('@');
         this.id = strs[0];
-        this.title = strs[1];
-        this.desc = strs[2];
+        this.title = System.Uri.UnescapeDataString(strs[1]);
+        this.desc = System.Uri.UnescapeDataString(strs[2]);
         this.image = strs[3];
         this.isPop = bool.Parse(strs[4]);
         if (strs.Length > 5)
@@ -55,7 +55,8 @@ public class NoticeInfo
 
     public string ToSaveStr()
     {
-        string str = id + "@" + title + "@" + desc + "@" + image + "@" + isPop + "@" + isLooked;
+        // Title and text are escaped, so a '@' or '|' in them stays inside its field.
+        string str = id + "@" + System.Uri.EscapeDataString(title) + "@" + System.Uri.EscapeDataString(desc) + "@" + image + "@" + isPop + "@" + isLooked;
         return str;
     }
 

@@ -132,9 +132,11 @@ public class UIPvpMatchDropCtrl : MonoBehaviour
         //分享成功
         if (model != null)
         {//表示要领取宝箱奖励
-            // The reward is granted once more here and then the model's diamond and coin values
-            // are doubled, so any later display of this model shows the doubled totals. Reborn
-            // coins are granted again but not doubled on the model.
+            // The reward is granted once more here and then this panel's copy of the rank's box has
+            // its diamond and coin values doubled, so its later display shows the doubled totals;
+            // the rank's own model keeps the box's values, so a later share grants them again, not
+            // the doubled ones. Reborn coins are granted again but not doubled on the model.
+            model = model.Clone();
             if (model.diamond != new BasicValue(0))
             {
                 ZenveRix.LocalString<HeroData, E_HeroAttribute>.instance.AddBasicValue(E_HeroAttribute.Diamond, model.diamond);

@@ -111,7 +111,7 @@ public class MetaJobTests
 		Assert.Single(MailData.instance.inboxMails);
 		Assert.False(MailData.instance.inboxMails[0].hasAward);
 		// The player's own mail, named on the player's profile, comes in the next session.
-		AVObject own = SaveMail("补偿", "100003:10", false, 0);
+		AVObject own = SaveMail("补偿 kf@game.com|客服", "100003:10", false, 0);
 		AV_Manager.curPlayerObj["mail"] = own.ObjectId;
 		AV_Manager.curPlayerObj.SaveAsync();
 		AV_Manager.curPlayerObj = null;
@@ -119,6 +119,10 @@ public class MetaJobTests
 		TestGame.Load("Game");
 		Assert.True(TestGame.RunUntil(() => TestGame.Show().Contains("补偿")));
 		Assert.Equal(2, MailData.instance.inboxMails.Count);
+		// A later start reads the inbox back from the save, the separators in the title kept.
+		EngineHost.Quit();
+		TestGame.ForgetStores();
+		Assert.Equal("补偿 kf@game.com|客服", MailData.instance.inboxMails[1].title);
 		Assert.True(TestGame.RunUntil(() => new AVQuery<AVObject>("PVPData").GetAsync(AV_Manager.ObjectID).Result["mail"].Equals("0")));
 	}
 
@@ -128,7 +132,7 @@ public class MetaJobTests
 		TestGame.NewSave();
 		AVObject notice = new AVObject("Notice");
 		notice["title"] = "停服公告";
-		notice["desc"] = "今晚维护";
+		notice["desc"] = "今晚维护 kf@game.com|客服";
 		notice["image"] = "http://example.com/notice.png";
 		notice["isPop"] = true;
 		notice.SaveAsync();
@@ -142,6 +146,10 @@ public class MetaJobTests
 		Assert.Equal(2, TestGame.Show().Split('\n').Count(l => l.Contains("今晚维护")));
 		Assert.True(NoticeData.instance.list[0].isLooked);
 		Assert.Null(NoticeData.instance.list[0].sprite);
+		// A later start reads the notice back from the save.
+		EngineHost.Quit();
+		TestGame.ForgetStores();
+		Assert.Equal("今晚维护 kf@game.com|客服", NoticeData.instance.list[0].desc);
 	}
 
 	/// <summary>Moves the stored wish back by that many days.</summary>
@@ -336,6 +344,10 @@ public class MetaJobTests
 		Assert.Equal(gems + boxGems, Gems);
 		TestGame.Press("UIShareCtrl.BtnShare");
 		Assert.Equal(gems + boxGems, Gems);
+		// Shared again for the same rank: the box's gems once more, not the doubled ones.
+		TestGame.Press("UIPvpMatchDropCtrl.BtnShare");
+		TestGame.Press("UIShareCtrl.BtnShare");
+		Assert.Equal(gems + 2 * boxGems, Gems);
 	}
 
 	[Fact]

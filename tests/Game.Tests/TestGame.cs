@@ -54,10 +54,10 @@ public static class TestGame
 	}
 
 	/// <summary>
-	/// Drops every save store, so each loads again from the cleared save, and takes the listeners of
+	/// Drops every save store, so each loads again from the save, and takes the listeners of
 	/// the dropped stores and of destroyed objects off the game's static events: a new process.
 	/// </summary>
-	static void ForgetStores()
+	public static void ForgetStores()
 	{
 		IList stores = (IList)typeof(LocalTools).GetField("stores", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		HashSet<object> gone = new HashSet<object>(stores.Cast<object>());
