@@ -119,11 +119,11 @@ public class MetaJobTests
 		TestGame.Load("Game");
 		Assert.True(TestGame.RunUntil(() => TestGame.Show().Contains("补偿")));
 		Assert.Equal(2, MailData.instance.inboxMails.Count);
+		Assert.True(TestGame.RunUntil(() => new AVQuery<AVObject>("PVPData").GetAsync(AV_Manager.ObjectID).Result["mail"].Equals("0")));
 		// A later start reads the inbox back from the save, the separators in the title kept.
 		EngineHost.Quit();
 		TestGame.ForgetStores();
 		Assert.Equal("补偿 kf@game.com|客服", MailData.instance.inboxMails[1].title);
-		Assert.True(TestGame.RunUntil(() => new AVQuery<AVObject>("PVPData").GetAsync(AV_Manager.ObjectID).Result["mail"].Equals("0")));
 	}
 
 	[Fact]
